@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RPCheckPointFxHide : MonoBehaviour 
+{
+	public Animator CheckPointAni;
+
+	public void HideFx()
+	{
+		CheckPointAni.SetTrigger("HideFx");
+	}
+}

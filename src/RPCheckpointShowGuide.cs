@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RPCheckpointShowGuide : MonoBehaviour 
+{
+	public void OnFinishAni()
+	{
+		GSingletonMono<RPShowGuide>.Inst.OnShowGuide();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RPSceneIntroFBMessage : MonoBehaviour
+{
+  public void OnDestroy()
+  {
+    Destroy(transform.parent.gameObject);
+  }
+}
