@@ -1,0 +1,351 @@
+// Stand-in for the Unity engine (UnityEngine): Time, Input, Screen, Application, Debug and their enums.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal const float Step = 1f / 60f;
+
+        internal static double s_time;
+        internal static double s_unscaledTime;
+        internal static int s_frameCount;
+        private static float s_timeScale = 1f;
+
+        public static float deltaTime
+        {
+            get { return Step * s_timeScale; }
+        }
+
+        public static float unscaledDeltaTime
+        {
+            get { return Step; }
+        }
+
+        public static float time
+        {
+            get { return (float)s_time; }
+        }
+
+        public static int frameCount
+        {
+            get { return s_frameCount; }
+        }
+
+        public static float timeScale
+        {
+            get { return s_timeScale; }
+            set { s_timeScale = Math.Max(0f, value); }
+        }
+
+        internal static void Advance()
+        {
+            s_time += (double)Step * s_timeScale;
+            s_unscaledTime += Step;
+            s_frameCount++;
+        }
+
+        internal static void Reset()
+        {
+            s_time = 0.0;
+            s_unscaledTime = 0.0;
+            s_frameCount = 0;
+            s_timeScale = 1f;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48,
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        Alpha4 = 52,
+        Alpha5 = 53,
+        Alpha6 = 54,
+        Alpha7 = 55,
+        Alpha8 = 56,
+        Alpha9 = 57,
+        A = 97,
+        B = 98,
+        C = 99,
+        D = 100,
+        E = 101,
+        F = 102,
+        G = 103,
+        H = 104,
+        I = 105,
+        J = 106,
+        K = 107,
+        L = 108,
+        M = 109,
+        N = 110,
+        O = 111,
+        P = 112,
+        Q = 113,
+        R = 114,
+        S = 115,
+        T = 116,
+        U = 117,
+        V = 118,
+        W = 119,
+        X = 120,
+        Y = 121,
+        Z = 122,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> s_pending = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_current = new HashSet<KeyCode>();
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return s_current.Contains(key);
+        }
+
+        internal static void Press(KeyCode key)
+        {
+            s_pending.Add(key);
+        }
+
+        internal static void BeginFrame()
+        {
+            s_current.Clear();
+            s_current.UnionWith(s_pending);
+            s_pending.Clear();
+        }
+
+        internal static void EndFrame()
+        {
+            s_current.Clear();
+        }
+
+        internal static void Reset()
+        {
+            s_pending.Clear();
+            s_current.Clear();
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width
+        {
+            get { return 720; }
+        }
+
+        public static int height
+        {
+            get { return 1280; }
+        }
+
+        public static Rect safeArea
+        {
+            get { return new Rect(0f, 0f, width, height); }
+        }
+
+        public static bool fullScreen { get; set; } = true;
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        public static event Action quitting;
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.Android; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkReachability.NotReachable; }
+        }
+
+        public static string version
+        {
+            get { return "1.0.0"; }
+        }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string fromEnv = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+                if (!string.IsNullOrEmpty(fromEnv))
+                {
+                    return fromEnv;
+                }
+                return System.IO.Path.Combine(AppContext.BaseDirectory, "persistent");
+            }
+        }
+
+        public static string dataPath
+        {
+            get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
+        }
+
+        public static void Quit()
+        {
+            foreach (GameObject go in EngineHost.SceneObjects)
+            {
+                foreach (Component c in go.m_components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && !mb.m_destroyed && mb.m_awoken)
+                    {
+                        EngineHost.CallMagic(mb, "OnApplicationQuit");
+                    }
+                }
+            }
+            PlayerPrefs.Save();
+            EngineHost.QuitRequested = true;
+            Action handler = quitting;
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            LogCallback handler = logMessageReceived;
+            if (handler == null)
+            {
+                return;
+            }
+            try
+            {
+                handler(condition, stackTrace, type);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("logMessageReceived handler failed: " + e);
+            }
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Emit(ToText(message), "", LogType.Log);
+        }
+
+        public static void Log(object message, Object context)
+        {
+            Log(message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Emit(ToText(message), "", LogType.Warning);
+        }
+
+        public static void LogWarning(object message, Object context)
+        {
+            LogWarning(message);
+        }
+
+        public static void LogError(object message)
+        {
+            Emit(ToText(message), "", LogType.Error);
+        }
+
+        public static void LogError(object message, Object context)
+        {
+            LogError(message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            if (exception == null)
+            {
+                return;
+            }
+            Emit(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+        }
+
+        public static void LogException(Exception exception, Object context)
+        {
+            LogException(exception);
+        }
+
+        private static string ToText(object message)
+        {
+            return message == null ? "Null" : message.ToString();
+        }
+
+        private static void Emit(string condition, string stackTrace, LogType type)
+        {
+            if (EngineHost.EchoLogToConsole)
+            {
+                switch (type)
+                {
+                    case LogType.Log:
+                        Console.WriteLine(condition);
+                        break;
+                    case LogType.Warning:
+                        Console.WriteLine("Warning: " + condition);
+                        break;
+                    case LogType.Exception:
+                        Console.WriteLine(condition + (stackTrace.Length > 0 ? "\n" + stackTrace : ""));
+                        break;
+                    default:
+                        Console.WriteLine("Error: " + condition);
+                        break;
+                }
+            }
+            Application.RaiseLog(condition, stackTrace, type);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// Every test starts from an empty engine whose save files live in a folder of its own.
+public abstract class TestEngine : IDisposable
+{
+    protected readonly string m_strDataPath;
+
+    protected TestEngine()
+    {
+        m_strDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(m_strDataPath);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_strDataPath);
+        EngineHost.EchoLogToConsole = false;
+        EngineHost.Reset();
+    }
+
+    // 다음 실행처럼: 모든 오브젝트를 지우고 저장 파일을 새로 읽는다.
+    protected static void Restart()
+    {
+        EngineHost.Reset();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        Directory.Delete(m_strDataPath, true);
+    }
+}
