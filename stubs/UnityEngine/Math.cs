@@ -667,4 +667,49 @@ namespace UnityEngine
             }
         }
     }
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center;
+        public Vector3 size;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            this.center = center;
+            this.size = size;
+        }
+
+        public Vector3 min
+        {
+            get { return center - size * 0.5f; }
+        }
+
+        public Vector3 max
+        {
+            get { return center + size * 0.5f; }
+        }
+
+        public void Encapsulate(Vector3 point)
+        {
+            Vector3 vMin = new Vector3(Math.Min(min.x, point.x), Math.Min(min.y, point.y), Math.Min(min.z, point.z));
+            Vector3 vMax = new Vector3(Math.Max(max.x, point.x), Math.Max(max.y, point.y), Math.Max(max.z, point.z));
+            center = (vMin + vMax) * 0.5f;
+            size = vMax - vMin;
+        }
+    }
 }
