@@ -261,7 +261,7 @@ public class BossStatusManager : MonoBehaviour
             int XPoint = (int)m_BossPoint[i].x;
             int YPoint = (int)m_BossPoint[i].y;
 
-            if (GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[XPoint, YPoint] == null || GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[XPoint, YPoint].m_eType != RPBlock.E_TYPE.None)
+            if (GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[XPoint, YPoint] == null || GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[XPoint, YPoint].m_eType != RPBlock.E_TYPE.Normal)
             {
 
                 NotMoving = true;
@@ -560,7 +560,7 @@ public class BossStatusManager : MonoBehaviour
 					m_BossRange.x - 2 > x || m_BossRange.y - 2 > y ||
 					GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y] == null ||
 					GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.Knight
-					&& GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.None)
+					&& GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.Normal)
 				{
 				    return false;
 				}
@@ -578,7 +578,7 @@ public class BossStatusManager : MonoBehaviour
 					m_BossRange.x - 2 > x || m_BossRange.y - 2 > y ||
 					GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y] == null ||
 					GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.Knight
-					&& GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.None)
+					&& GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.Normal)
 				{
 				    return false;
 				}
@@ -598,7 +598,7 @@ public class BossStatusManager : MonoBehaviour
                     x > m_BossRange.x + 3 || y > m_BossRange.y + 2 ||
                     m_BossRange.x - 2 > x || m_BossRange.y - 2 > y ||
                     GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y] == null ||
-                    GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.None)
+                    GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.Normal)
                 {
                     return false;
                 }
@@ -616,7 +616,7 @@ public class BossStatusManager : MonoBehaviour
                     x > m_BossRange.x + 4 || y > m_BossRange.y + 3 ||
                     m_BossRange.x - 2 > x || m_BossRange.y - 2 > y ||
                     GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y] == null ||
-                    GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.None)
+                    GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[x, y].m_eType != RPBlock.E_TYPE.Normal)
                 {
                     return false;
                 }

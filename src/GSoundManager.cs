@@ -50,7 +50,7 @@ public class GSoundManager : GSingletonMono<GSoundManager> {
 		}
 	}
 
-	public void AddBGM(string strResID, bool isLoop, Transform tm, float delay, float volume = 0.0f) {
+	public void AddBGM(string strResID, bool isLoop = true, Transform tm = null, float delay = 0.0f, float volume = 0.0f) {
 		if (null == tm)
 			tm = transform;
 		BGM = GSound.Create(Resources.Load(strResID) as AudioClip, isLoop, tm, delay, volume);
@@ -60,7 +60,7 @@ public class GSoundManager : GSingletonMono<GSoundManager> {
 		}
 	}
 
-	public void AddEVS(string strResID, bool isLoop, Transform tm) {
+	public void AddEVS(string strResID, bool isLoop, Transform tm = null) {
 		if (null == tm)
 			tm = transform;
 		EVS = GSound.Create(Resources.Load(strResID) as AudioClip, isLoop, tm);
@@ -71,7 +71,7 @@ public class GSoundManager : GSingletonMono<GSoundManager> {
 		}
 	}
 
-	public GSound Add(string strResID, bool IsLoop, Transform tmParent, float fDelay) {
+	public GSound Add(string strResID, bool IsLoop = false, Transform tmParent = null, float fDelay = 0.0f) {
 		if (string.IsNullOrEmpty(strResID))
 			return null;
 
@@ -85,7 +85,7 @@ public class GSoundManager : GSingletonMono<GSoundManager> {
 		return sound;
 	}
 
-	public GSound AddRnd(string[] strResID, bool IsLoop, Transform tmParent, float fDelay) {
+	public GSound AddRnd(string[] strResID, bool IsLoop = false, Transform tmParent = null, float fDelay = 0.0f) {
 		string strAdd = strResID[Random.Range(0, strResID.Length)];
 		if (string.IsNullOrEmpty(strAdd))
 			return null;

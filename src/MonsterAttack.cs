@@ -107,7 +107,7 @@ public class MonsterAttack : MonoBehaviour {
         if (null == block)
             return;
 
-        if (RPMapData.E_BLOCK_TYPE.Empty != block.m_eType)
+        if (RPBlock.E_TYPE.Normal != block.m_eType)
             return;
 
         if (block.isMoving)

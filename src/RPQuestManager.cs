@@ -67,7 +67,7 @@ public class RPQuestManager : GSingleton<RPQuestManager>
 		
 		return nCount;
 	}
-	public bool Update(RPCSVQuest.E_TYPE eType, int nAmount, int nTargetID)
+	public bool Update(RPCSVQuest.E_TYPE eType, int nAmount = 1, int nTargetID = 0)
 	{
 		bool bChanged = false;
 		for(int i=0; i<m_listAccept.Count; ++i)

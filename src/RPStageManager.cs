@@ -1019,7 +1019,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 			Vector2 ptSel = m_currentBlock.GetPos2Sel( m_listSelBlock[i].tmCache.localPosition );
 			m_ByteCheck.Add( ptSel );
 			
-			if( RPBlock.E_ITEM.Empty != m_listSelBlock[i].m_eItem ) {
+			if( RPBlock.E_ITEM.None != m_listSelBlock[i].m_eItem ) {
 				m_hashItem[ m_listSelBlock[i].m_eItem ]++;
 				
 				switch( m_listSelBlock[i].m_eItem ) {

@@ -38,6 +38,27 @@ public class RPUIBase<T> : MonoBehaviour where T : RPUIBase<T>
 		}
 	}
 
+	// 팝업 프리팹을 만들어 팝업 패널 밑에 붙이고, goHide 는 팝업이 닫힐 때까지 숨긴다.
+	protected static GameObject _CreatePopup(string strResID, GameObject goHide)
+	{
+		GSingletonMono<GSoundManager>.Inst.Add(GSingletonMono<RPVoiceList>.Inst.rootSFX + "BasicPopout");
+
+		GameObject go = Instantiate(Resources.Load(strResID)) as GameObject;
+
+		Transform tm = go.transform;
+		tm.parent = GameObject.Find("Blur UI Root/Panel (Blur UI)").transform;
+		tm.localPosition = Vector3.zero;
+		tm.localScale = Vector3.one;
+
+		if (null != goHide)
+		{
+			go.GetComponent<T>().m_listHide.Add(goHide);
+			goHide.SetActive(false);
+		}
+
+		return go;
+	}
+
 	public virtual void Awake()
 	{
 		m_uiPlaySound = GetComponentsInChildren<UIPlaySound>();

@@ -23,7 +23,7 @@ public class RPUIItem : MonoBehaviour
 		if(0 < RPUserManager.Inst.GetItemAmount(type))
 		{
 			if(m_uiParent.isWorldMap) return;
-			if(RPStageManager.Inst.state != RPStageManager.E_STATE.Normal) return;
+			if(RPStageManager.Inst.state != RPStageManager.E_STATE.Idle) return;
 
 			switch(type)
 			{
@@ -43,7 +43,7 @@ public class RPUIItem : MonoBehaviour
 		}
 		else
 		{
-			if(RPStageManager.Inst.state != RPStageManager.E_STATE.Normal) return;
+			if(RPStageManager.Inst.state != RPStageManager.E_STATE.Idle) return;
 
 			RPUIPopupBuyItem.Create(type);
 		}

@@ -299,7 +299,7 @@ public class RPUIWorldMapStart : RPUIBase<RPUIWorldMapStart>
 		}
 	}
 
-	public static GameObject Create( int nStageID, bool IsReward, int nStarCount )
+	public static GameObject Create( int nStageID, bool IsReward = false, int nStarCount = 0 )
 	{
 		if( null != RPUIBase<RPUIWorldMapStart>.Inst ) 
 		{

@@ -24,6 +24,13 @@ public abstract class TestEngine : IDisposable
         EngineHost.Reset();
     }
 
+    // RPSceneIntro 처럼: 저장을 읽고 저장을 켠다.
+    protected static void LoadSave()
+    {
+        GSingletonMono<RPPlayerPrefs>.Inst.Load();
+        GSingletonMono<RPPlayerPrefs>.Inst.enabled = true;
+    }
+
     public void Dispose()
     {
         EngineHost.Reset();

@@ -9,7 +9,7 @@ public static class Localization
         set { m_language = value; }
     }
 
-    public static string Get(string key)
+    public static string Get(string key, bool warnIfMissing = true)
     {
         return key;
     }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RPUIPopupRescuerMap : RPUIBase<RPUIPopupRescuerMap>
+{
+	public static void RescuerStillCut()
+	{
+		RPStillCut.AddStillCut("CharTalk (Rescuer)");
+	}
+}
