@@ -30,7 +30,7 @@ public class RPUIMission : RPUIBase<RPUIMission>
 			}
 		}
 
-		for( int nIndex = GSingleton<RPMissionManager>.Inst.listPrgress.Count; nIndex < uiSlot.Length; ++nIndex )
+		for( int nIndex = nSlot; nIndex < uiSlot.Length; ++nIndex )
 		{
 			uiSlot[nIndex].id = -1;
 		}

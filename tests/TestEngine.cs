@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -15,13 +16,20 @@ public abstract class TestEngine : IDisposable
         Directory.CreateDirectory(m_strDataPath);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_strDataPath);
         EngineHost.EchoLogToConsole = false;
-        EngineHost.Reset();
+        Restart();
     }
 
     // 다음 실행처럼: 모든 오브젝트를 지우고 저장 파일을 새로 읽는다.
     protected static void Restart()
     {
         EngineHost.Reset();
+        _ResetSingleton<RPQuestManager>();
+        _ResetSingleton<RPMissionManager>();
+    }
+
+    private static void _ResetSingleton<T>() where T : new()
+    {
+        typeof(GSingleton<T>).GetField("m_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     // RPSceneIntro 처럼: 저장을 읽고 저장을 켠다.

@@ -1,4 +1,5 @@
-// Stand-in for the VoxelBusters game-centre wrapper: never signed in; Login answers failure through the caller's callback, loads answer error, reports are dropped.
+// Stand-in for the VoxelBusters game-centre wrapper: never signed in; Login answers failure through the caller's callback, loads answer error; reports are kept (listReport) and answered as not signed in.
+using System.Collections.Generic;
 using VoxelBusters.NativePlugins;
 
 public class GVBGameServicesManager : GSingletonMono<GVBGameServicesManager>
@@ -8,6 +9,8 @@ public class GVBGameServicesManager : GSingletonMono<GVBGameServicesManager>
     public delegate void funcReport(bool success, string error);
 
     private const string NOT_SIGNED_IN = "Not signed in to game services.";
+
+    public List<string> listReport = new List<string>();
 
     public bool authenticated
     {
@@ -39,6 +42,7 @@ public class GVBGameServicesManager : GSingletonMono<GVBGameServicesManager>
 
     public void ReportProgressWithGlobalID(string globalID, double percentage, funcReport onReport = null)
     {
+        listReport.Add(globalID);
         if (null != onReport)
             onReport(false, NOT_SIGNED_IN);
     }
