@@ -78,14 +78,17 @@ public class ProgressTests : TestEngine
     [Fact]
     public void DailyClearCountIsResetOnANewDay()
     {
-        GCryptPlayerPrefs.SetString("login", DateTime.Now.AddDays(-1).ToString());
+        GCryptPlayerPrefs.SetString("login", DateTime.Now.ToString());
         GCryptPlayerPrefs.SetInt("dailyLvClearCount", 5);
         LoadSave();
-        Assert.Equal(5, GSingletonMono<RPUserManager>.Inst.dayClearLvCount);
+        RPUserManager user = GSingletonMono<RPUserManager>.Inst;
+        Assert.Equal(5, user.dayClearLvCount);
+        Assert.False(user.isLvCountReset);
 
+        user.dtLogin = DateTime.Now.AddDays(-1);
         EngineHost.Frame();
-        Assert.Equal(0, GSingletonMono<RPUserManager>.Inst.dayClearLvCount);
-        Assert.True(GSingletonMono<RPUserManager>.Inst.isLvCountReset);
+        Assert.Equal(0, user.dayClearLvCount);
+        Assert.True(user.isLvCountReset);
         Assert.Equal(0, GCryptPlayerPrefs.GetInt("dailyLvClearCount", -1));
     }
 }

@@ -32,11 +32,13 @@ public abstract class TestEngine : IDisposable
         typeof(GSingleton<T>).GetField("m_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
-    // RPSceneIntro 처럼: 저장을 읽고 저장을 켠다.
+    // 시작 프로그램으로 인트로 씬을 연다: RPSceneIntro 가 저장을 읽고 저장을 켠다.
     protected static void LoadSave()
     {
-        GSingletonMono<RPPlayerPrefs>.Inst.Load();
-        GSingletonMono<RPPlayerPrefs>.Inst.enabled = true;
+        using (StartHost host = new StartHost(TextWriter.Null))
+        {
+            host.Boot();
+        }
     }
 
     public void Dispose()

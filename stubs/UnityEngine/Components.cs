@@ -56,11 +56,6 @@ namespace UnityEngine
             m_triggers.Remove(name);
         }
 
-        public bool IsTriggerSet(string name)
-        {
-            return m_triggers.Contains(name);
-        }
-
         public void Play(string stateName)
         {
             currentState = stateName ?? "";

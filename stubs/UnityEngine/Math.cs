@@ -638,11 +638,6 @@ namespace UnityEngine
     {
         private static System.Random s_random = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            s_random = new System.Random(seed);
-        }
-
         public static int Range(int minInclusive, int maxExclusive)
         {
             if (maxExclusive <= minInclusive)
