@@ -59,18 +59,27 @@ public class GCryptValueBool : GICryptValue<bool>
     }
 }
 
-public class GCryptValueInt16 : GICryptValue<short>
+public class GCryptValueBits<T> : GICryptValue<T>
 {
-    public override short get()
+    private System.Func<T, byte[]> m_funcGetBytes;
+    private System.Func<byte[], int, T> m_funcFromBytes;
+
+    public GCryptValueBits(System.Func<T, byte[]> funcGetBytes, System.Func<byte[], int, T> funcFromBytes)
     {
-        short val = System.BitConverter.ToInt16(_SetXOR(), 0);
+        m_funcGetBytes = funcGetBytes;
+        m_funcFromBytes = funcFromBytes;
+    }
+
+    public override T get()
+    {
+        T val = m_funcFromBytes(_SetXOR(), 0);
         set(val);
         return val;
     }
 
-    public override void set(short value)
+    public override void set(T value)
     {
-        byte[] bytes = System.BitConverter.GetBytes(value);
+        byte[] bytes = m_funcGetBytes(value);
 
         _SetValue(bytes);
         m_szKey = (byte)UnityEngine.Random.Range(1, 255);
@@ -78,137 +87,44 @@ public class GCryptValueInt16 : GICryptValue<short>
     }
 }
 
-public class GCryptValueInt32 : GICryptValue<int>
+public class GCryptValueInt16 : GCryptValueBits<short>
 {
-    public override int get()
-    {
-        int val = System.BitConverter.ToInt32(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
-
-    public override void set(int value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
+    public GCryptValueInt16() : base(System.BitConverter.GetBytes, System.BitConverter.ToInt16) { }
 }
 
-public class GCryptValueInt64 : GICryptValue<long>
+public class GCryptValueInt32 : GCryptValueBits<int>
 {
-    public override long get()
-    {
-        long val = System.BitConverter.ToInt64(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
-
-    public override void set(long value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
+    public GCryptValueInt32() : base(System.BitConverter.GetBytes, System.BitConverter.ToInt32) { }
 }
 
-public class GCryptValueUInt16 : GICryptValue<ushort>
+public class GCryptValueInt64 : GCryptValueBits<long>
 {
-    public override ushort get()
-    {
-        ushort val = System.BitConverter.ToUInt16(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
-
-    public override void set(ushort value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
+    public GCryptValueInt64() : base(System.BitConverter.GetBytes, System.BitConverter.ToInt64) { }
 }
 
-public class GCryptValueUInt32 : GICryptValue<uint>
+public class GCryptValueUInt16 : GCryptValueBits<ushort>
 {
-    public override uint get()
-    {
-        uint val = System.BitConverter.ToUInt32(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
-
-    public override void set(uint value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
+    public GCryptValueUInt16() : base(System.BitConverter.GetBytes, System.BitConverter.ToUInt16) { }
 }
 
-public class GCryptValueUInt64 : GICryptValue<ulong>
+public class GCryptValueUInt32 : GCryptValueBits<uint>
 {
-    public override ulong get()
-    {
-        ulong val = System.BitConverter.ToUInt64(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
-
-    public override void set(ulong value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
+    public GCryptValueUInt32() : base(System.BitConverter.GetBytes, System.BitConverter.ToUInt32) { }
 }
 
-public class GCryptValueFloat : GICryptValue<float>
+public class GCryptValueUInt64 : GCryptValueBits<ulong>
 {
-    public override float get()
-    {
-        float val = System.BitConverter.ToSingle(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
-
-    public override void set(float value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
+    public GCryptValueUInt64() : base(System.BitConverter.GetBytes, System.BitConverter.ToUInt64) { }
 }
 
-public class GCryptValueDouble : GICryptValue<double>
+public class GCryptValueFloat : GCryptValueBits<float>
 {
-    public override double get()
-    {
-        double val = System.BitConverter.ToDouble(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
+    public GCryptValueFloat() : base(System.BitConverter.GetBytes, System.BitConverter.ToSingle) { }
+}
 
-    public override void set(double value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
+public class GCryptValueDouble : GCryptValueBits<double>
+{
+    public GCryptValueDouble() : base(System.BitConverter.GetBytes, System.BitConverter.ToDouble) { }
 }
 
 public class GCryptValueString : GICryptValue<string>
