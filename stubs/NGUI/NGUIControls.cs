@@ -42,21 +42,6 @@ public class UIInput : MonoBehaviour
 {
     public UILabel label;
 
-    private string m_value = string.Empty;
-
-    public string value
-    {
-        get { return m_value; }
-        set
-        {
-            m_value = null == value ? string.Empty : value;
-            if (null == label)
-                label = GetComponentInChildren<UILabel>();
-            if (null != label)
-                label.text = m_value;
-        }
-    }
-
     private void Awake()
     {
         if (null == label)
@@ -124,15 +109,7 @@ public class UIPlaySound : MonoBehaviour
 
 public class UISpriteAnimation : MonoBehaviour
 {
-    private int m_frame;
-
-    public int frameIndex
-    {
-        get { return m_frame; }
-    }
-
     public void ResetToBeginning()
     {
-        m_frame = 0;
     }
 }

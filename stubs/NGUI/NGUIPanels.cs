@@ -101,13 +101,6 @@ public class SpringPosition : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public int maxPerLine;
@@ -124,9 +117,7 @@ public class UIGrid : MonoBehaviour
             int line = 0 < maxPerLine ? n / maxPerLine : 0;
             int cell = 0 < maxPerLine ? n % maxPerLine : n;
             float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * cell, -cellHeight * line, z)
-                : new Vector3(cellWidth * line, -cellHeight * cell, z);
+            t.localPosition = new Vector3(cellWidth * cell, -cellHeight * line, z);
             ++n;
         }
     }

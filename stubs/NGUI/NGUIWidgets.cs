@@ -9,10 +9,6 @@ public class UIWidget : MonoBehaviour
         public float relative;
         public int absolute;
 
-        public AnchorPoint()
-        {
-        }
-
         public AnchorPoint(float relative)
         {
             this.relative = relative;
@@ -59,18 +55,12 @@ public class UIBasicSprite : UIWidget
     public enum Type
     {
         Simple,
-        Sliced,
-        Tiled,
         Filled,
-        Advanced,
     }
 
     public enum FillDirection
     {
-        Horizontal,
         Vertical,
-        Radial90,
-        Radial180,
         Radial360,
     }
 
@@ -78,8 +68,6 @@ public class UIBasicSprite : UIWidget
     {
         Nothing,
         Horizontally,
-        Vertically,
-        Both,
     }
 
     public Type type = Type.Simple;

@@ -1,19 +1,13 @@
-// Stand-in for the VoxelBusters Native Plugins: the types src names (NPBinding, NPSettings, Achievement, User, eBillingTransactionState, ePlayVideoFinishReason); no native side, the local user is never signed in.
+// Stand-in for the VoxelBusters Native Plugins: the types src names (NPBinding, NPSettings, Achievement, User, eBillingTransactionState, ePlayVideoFinishReason); no native side: the local user is a blank one, and a review request shows nothing.
 namespace VoxelBusters.NativePlugins
 {
     public enum eBillingTransactionState
     {
-        PURCHASED,
         FAILED,
-        RESTORED,
-        REFUNDED,
     }
 
     public enum ePlayVideoFinishReason
     {
-        PLAYBACK_ENDED,
-        PLAYBACK_ERROR,
-        USER_EXITED,
     }
 
     public class User
@@ -24,15 +18,10 @@ namespace VoxelBusters.NativePlugins
 
     public class LocalUser : User
     {
-        public bool IsAuthenticated
-        {
-            get { return false; }
-        }
     }
 
     public class Achievement
     {
-        public string GlobalIdentifier = string.Empty;
         public double PercentageCompleted;
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Resources (text assets from disk, blank placeholders for art), TextAsset and PlayerPrefs.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -10,15 +9,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly byte[] m_bytes;
-
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_bytes = Encoding.UTF8.GetBytes(text ?? "");
-        }
 
         internal TextAsset(byte[] bytes)
         {
@@ -32,11 +22,6 @@ namespace UnityEngine
                 int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_bytes; }
         }
 
         public override string ToString()
@@ -53,11 +38,6 @@ namespace UnityEngine
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
         }
 
         public static Object Load(string path, Type systemTypeInstance)
@@ -228,36 +208,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue)
         {
             return Values.TryGetValue(key, out KeyValuePair<char, string> v) && v.Key == 's' ? v.Value : defaultValue;
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            Values[key] = new KeyValuePair<char, string>('i', value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            return Values.TryGetValue(key, out KeyValuePair<char, string> v) && v.Key == 'i' ? int.Parse(v.Value, CultureInfo.InvariantCulture) : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = new KeyValuePair<char, string>('f', value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Values.TryGetValue(key, out KeyValuePair<char, string> v) && v.Key == 'f' ? float.Parse(v.Value, CultureInfo.InvariantCulture) : defaultValue;
         }
 
         public static bool HasKey(string key)

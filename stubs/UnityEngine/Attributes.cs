@@ -8,11 +8,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
@@ -28,11 +23,6 @@ namespace UnityEngine
     public class SpaceAttribute : Attribute
     {
         public readonly float height;
-
-        public SpaceAttribute()
-        {
-            height = 8f;
-        }
 
         public SpaceAttribute(float height)
         {
@@ -63,10 +53,6 @@ namespace UnityEngine
     public sealed class AddComponentMenu : Attribute
     {
         public AddComponentMenu(string menuName)
-        {
-        }
-
-        public AddComponentMenu(string menuName, int order)
         {
         }
     }

@@ -36,25 +36,9 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return m_gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -62,46 +46,15 @@ namespace UnityEngine
             return m_gameObject.GetComponentInChildren<T>(false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return m_gameObject.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()
         {
             return m_gameObject.GetComponentInParent<T>();
         }
-
-        public void SendMessage(string methodName)
-        {
-            m_gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_gameObject.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_gameObject.SendMessage(methodName, value, options);
-        }
-
     }
 
     public class Behaviour : Component
@@ -147,11 +100,6 @@ namespace UnityEngine
         {
             get { return m_parent; }
             set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
         }
 
         public void SetParent(Transform p, bool worldPositionStays)

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Animator, Animation, AudioSource, AudioClip, 2D colliders, textures; they keep their values and play nothing.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -9,12 +8,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
-        private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
         private readonly HashSet<string> m_triggers = new HashSet<string>();
-
-        public float speed = 1f;
-
-        public string currentState { get; private set; } = "";
 
         public void SetBool(string name, bool value)
         {
@@ -31,21 +25,6 @@ namespace UnityEngine
             m_ints[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            return m_ints.TryGetValue(name, out int v) ? v : 0;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            m_floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return m_floats.TryGetValue(name, out float v) ? v : 0f;
-        }
-
         public void SetTrigger(string name)
         {
             m_triggers.Add(name);
@@ -55,49 +34,10 @@ namespace UnityEngine
         {
             m_triggers.Remove(name);
         }
-
-        public void Play(string stateName)
-        {
-            currentState = stateName ?? "";
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName);
-        }
-
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            Play(stateName);
-        }
     }
 
     public class Animation : Behaviour
     {
-        private bool m_playing;
-
-        public bool isPlaying
-        {
-            get { return m_playing; }
-        }
-
-        public bool Play()
-        {
-            m_playing = true;
-            return true;
-        }
-
-        public bool Play(string animation)
-        {
-            m_playing = true;
-            return true;
-        }
-
-        public void Stop()
-        {
-            m_playing = false;
-        }
-
     }
 
     public sealed class AudioClip : Object
@@ -114,9 +54,7 @@ namespace UnityEngine
 
     public enum AudioRolloffMode
     {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
+        Linear = 1
     }
 
     public class AudioSource : Behaviour
@@ -132,7 +70,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public bool bypassEffects;
         public float volume = 1f;
-        public float pitch = 1f;
         public float spread;
         public float minDistance = 1f;
         public float maxDistance = 500f;
@@ -190,37 +127,10 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width
-        {
-            get { return 0; }
-        }
-
-        public virtual int height
-        {
-            get { return 0; }
-        }
     }
 
     public class Texture2D : Texture
     {
-        private readonly int m_width;
-        private readonly int m_height;
-
-        public Texture2D(int width, int height)
-        {
-            m_width = width;
-            m_height = height;
-        }
-
-        public override int width
-        {
-            get { return m_width; }
-        }
-
-        public override int height
-        {
-            get { return m_height; }
-        }
     }
 
     public static class ColorUtility

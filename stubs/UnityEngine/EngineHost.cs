@@ -15,7 +15,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string methodName;
             public double due;
-            public float repeat;
             public int frame;
             public bool removed;
         }
@@ -40,18 +39,12 @@ namespace UnityEngine
         private static AsyncOperation s_pendingOperation;
         private static bool s_inFrame;
         private static bool s_inEndOfFrame;
-        private static string s_resourcesRoot;
 
         public static event Action<string> SceneLoaded;
 
         public static string ResourcesRoot
         {
-            get { return s_resourcesRoot ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-            set
-            {
-                s_resourcesRoot = value;
-                Resources.ClearCache();
-            }
+            get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
         }
 
         public static bool EchoLogToConsole { get; set; } = true;
@@ -83,14 +76,6 @@ namespace UnityEngine
             {
                 s_inFrame = false;
                 s_inEndOfFrame = false;
-            }
-        }
-
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames; ++i)
-            {
-                Frame();
             }
         }
 
@@ -158,11 +143,6 @@ namespace UnityEngine
                 return;
             }
             AsyncOperation operation = s_pendingOperation;
-            if (operation != null && !operation.allowSceneActivation)
-            {
-                operation.m_progress = 0.9f;
-                return;
-            }
             string sceneName = s_pendingScene;
             s_pendingScene = null;
             s_pendingOperation = null;
@@ -219,7 +199,7 @@ namespace UnityEngine
                 object result = method.Invoke(mb, args);
                 if (result is IEnumerator routine && Object.IsAlive(mb))
                 {
-                    StartCoroutine(mb, routine, null);
+                    StartCoroutine(mb, routine);
                 }
             }
             catch (TargetInvocationException e)
@@ -376,7 +356,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             GameObject go = owner.m_gameObject;
             if (owner.m_destroyed || go == null || go.m_destroyed || !go.activeInHierarchy)
@@ -386,8 +366,6 @@ namespace UnityEngine
             }
             Coroutine co = new Coroutine();
             co.m_owner = owner;
-            co.m_root = routine;
-            co.m_methodName = methodName;
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Step(co);
@@ -585,39 +563,26 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
         {
             InvokeEntry entry = new InvokeEntry();
             entry.owner = owner;
             entry.methodName = methodName;
             entry.due = Time.s_time + time;
-            entry.repeat = repeat;
             entry.frame = NextFrame();
             s_invokes.Add(entry);
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
             foreach (InvokeEntry e in s_invokes)
             {
-                if (ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName))
+                if (ReferenceEquals(e.owner, owner))
                 {
                     e.removed = true;
                 }
             }
             s_invokes.RemoveAll(e => e.removed);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry e in s_invokes)
-            {
-                if (!e.removed && ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         private static void ProcessInvokes()
@@ -637,15 +602,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (e.repeat < 0f)
-                {
-                    e.removed = true;
-                }
-                else
-                {
-                    e.due = Math.Max(e.due + e.repeat, Time.s_time);
-                    e.frame = Time.s_frameCount + 1;
-                }
+                e.removed = true;
                 MethodInfo method = FindMethod(e.owner.GetType(), e.methodName, false, null);
                 if (method == null)
                 {
@@ -765,7 +722,7 @@ namespace UnityEngine
                 if (component is MonoBehaviour stopped)
                 {
                     StopCoroutines(stopped, co => true);
-                    CancelInvoke(stopped, null);
+                    CancelInvoke(stopped);
                 }
                 return;
             }

@@ -29,14 +29,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool inScene)
         {
             m_name = name ?? "";

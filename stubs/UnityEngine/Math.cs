@@ -68,11 +68,6 @@ namespace UnityEngine
             return value < min ? min : (value > max ? max : value);
         }
 
-        public static int Clamp(int value, int min, int max)
-        {
-            return value < min ? min : (value > max ? max : value);
-        }
-
         public static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
@@ -111,15 +106,6 @@ namespace UnityEngine
             get { return (float)Math.Sqrt(sqrMagnitude); }
         }
 
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1E-05f ? this / m : zero;
-            }
-        }
-
         public static float Distance(Vector2 a, Vector2 b)
         {
             return (a - b).magnitude;
@@ -135,24 +121,9 @@ namespace UnityEngine
             return new Vector2(a.x - b.x, a.y - b.y);
         }
 
-        public static Vector2 operator -(Vector2 a)
-        {
-            return new Vector2(-a.x, -a.y);
-        }
-
         public static Vector2 operator *(Vector2 a, float d)
         {
             return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static Vector2 operator *(float d, Vector2 a)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static Vector2 operator /(Vector2 a, float d)
-        {
-            return new Vector2(a.x / d, a.y / d);
         }
 
         public static bool operator ==(Vector2 a, Vector2 b)
@@ -207,13 +178,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
             this.z = z;
-        }
-
-        public Vector3(float x, float y)
-        {
-            this.x = x;
-            this.y = y;
-            z = 0f;
         }
 
         public static Vector3 zero
@@ -380,65 +344,6 @@ namespace UnityEngine
             get { return new Quaternion(0f, 0f, 0f, 1f); }
         }
 
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            double hx = x * Math.PI / 360.0;
-            double hy = y * Math.PI / 360.0;
-            double hz = z * Math.PI / 360.0;
-            double cx = Math.Cos(hx), sx = Math.Sin(hx);
-            double cy = Math.Cos(hy), sy = Math.Sin(hy);
-            double cz = Math.Cos(hz), sz = Math.Sin(hz);
-            return new Quaternion(
-                (float)(sx * cy * cz + cx * sy * sz),
-                (float)(cx * sy * cz - sx * cy * sz),
-                (float)(cx * cy * sz - sx * sy * cz),
-                (float)(cx * cy * cz + sx * sy * sz));
-        }
-
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return Euler(euler.x, euler.y, euler.z);
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double sinX = 2.0 * (w * x - y * z);
-                double ex;
-                double ey;
-                double ez;
-                if (Math.Abs(sinX) > 0.99999)
-                {
-                    ex = Math.Sign(sinX) * Math.PI / 2.0;
-                    ey = Math.Atan2(2.0 * (w * y - x * z), 1.0 - 2.0 * (y * y + z * z));
-                    ez = 0.0;
-                }
-                else
-                {
-                    ex = Math.Asin(sinX);
-                    ey = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y));
-                    ez = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z));
-                }
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-            }
-        }
-
-        private static float Wrap(double radians)
-        {
-            double degrees = radians * 180.0 / Math.PI;
-            degrees %= 360.0;
-            if (degrees < 0.0)
-            {
-                degrees += 360.0;
-            }
-            if (degrees > 359.9999)
-            {
-                degrees = 0.0;
-            }
-            return (float)degrees;
-        }
-
         internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
@@ -524,27 +429,9 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            a = 1f;
-        }
-
         public static Color white
         {
             get { return new Color(1f, 1f, 1f, 1f); }
-        }
-
-        public static bool operator ==(Color lhs, Color rhs)
-        {
-            return lhs.Equals(rhs);
-        }
-
-        public static bool operator !=(Color lhs, Color rhs)
-        {
-            return !lhs.Equals(rhs);
         }
 
         public bool Equals(Color other)
@@ -583,11 +470,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public float xMax
-        {
-            get { return x + width; }
-        }
-
         public float yMax
         {
             get { return y + height; }
@@ -596,11 +478,6 @@ namespace UnityEngine
         public Vector2 min
         {
             get { return new Vector2(x, y); }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(width, height); }
         }
 
         public bool Equals(Rect other)
@@ -616,16 +493,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-        }
-
-        public static bool operator ==(Rect a, Rect b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Rect a, Rect b)
-        {
-            return !a.Equals(b);
         }
 
         public override string ToString()
@@ -645,11 +512,6 @@ namespace UnityEngine
                 return minInclusive;
             }
             return s_random.Next(minInclusive, maxExclusive);
-        }
-
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (float)s_random.NextDouble() * (maxInclusive - minInclusive);
         }
 
         public static Vector2 insideUnitCircle

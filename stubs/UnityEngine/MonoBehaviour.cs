@@ -16,7 +16,7 @@ namespace UnityEngine
             {
                 throw new NullReferenceException("routine is null");
             }
-            return EngineHost.StartCoroutine(this, routine, null);
+            return EngineHost.StartCoroutine(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -31,22 +31,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            return EngineHost.StartCoroutine(this, routine, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineHost.StopCoroutines(this, c => ReferenceEquals(c.m_root, routine));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineHost.StopCoroutines(this, c => ReferenceEquals(c, routine));
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            EngineHost.StopCoroutines(this, c => c.m_methodName == methodName);
+            return EngineHost.StartCoroutine(this, routine);
         }
 
         public void StopAllCoroutines()
@@ -56,32 +41,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            EngineHost.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineHost.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            EngineHost.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineHost.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineHost.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.IsInvoking(this, methodName);
+            EngineHost.AddInvoke(this, methodName, time);
         }
 
         public static void print(object message)
@@ -97,8 +57,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
-        internal string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
         internal object m_wait;
@@ -146,28 +104,17 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_isDone;
-        internal float m_progress;
 
         public bool isDone
         {
             get { return m_isDone; }
         }
 
-        public float progress
-        {
-            get { return m_isDone ? 1f : m_progress; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
         public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             m_isDone = true;
-            m_progress = 1f;
             Action<AsyncOperation> handler = completed;
             if (handler != null)
             {

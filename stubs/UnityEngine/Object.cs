@@ -32,11 +32,6 @@ namespace UnityEngine
             m_name = value ?? "";
         }
 
-        public int GetInstanceID()
-        {
-            return m_instanceId;
-        }
-
         internal static bool IsAlive(Object o)
         {
             return !ReferenceEquals(o, null) && !o.m_destroyed;
@@ -120,32 +115,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, parent, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
+            return Cloner.Clone(original);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -198,7 +168,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        public static Object Clone(Object original)
         {
             if (!Object.IsAlive(original))
             {
@@ -227,20 +197,8 @@ namespace UnityEngine
                     CopyFields(src, (Component)pair.Value, map);
                 }
             }
-            if (parent != null)
-            {
-                root.transform.SetParentRaw(parent);
-            }
-            if (placed)
-            {
-                root.transform.position = position;
-                root.transform.rotation = rotation;
-            }
-            else if (parent == null)
-            {
-                root.transform.position = sourceGo.transform.position;
-                root.transform.rotation = sourceGo.transform.rotation;
-            }
+            root.transform.position = sourceGo.transform.position;
+            root.transform.rotation = sourceGo.transform.rotation;
             List<GameObject> created = new List<GameObject>();
             CollectHierarchy(root, created);
             foreach (GameObject go in created)

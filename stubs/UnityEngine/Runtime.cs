@@ -9,7 +9,6 @@ namespace UnityEngine
         internal const float Step = 1f / 60f;
 
         internal static double s_time;
-        internal static double s_unscaledTime;
         internal static int s_frameCount;
         private static float s_timeScale = 1f;
 
@@ -28,11 +27,6 @@ namespace UnityEngine
             get { return (float)s_time; }
         }
 
-        public static int frameCount
-        {
-            get { return s_frameCount; }
-        }
-
         public static float timeScale
         {
             get { return s_timeScale; }
@@ -42,14 +36,12 @@ namespace UnityEngine
         internal static void Advance()
         {
             s_time += (double)Step * s_timeScale;
-            s_unscaledTime += Step;
             s_frameCount++;
         }
 
         internal static void Reset()
         {
             s_time = 0.0;
-            s_unscaledTime = 0.0;
             s_frameCount = 0;
             s_timeScale = 1f;
         }
@@ -57,52 +49,13 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
         Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
         A = 97,
-        B = 98,
-        C = 99,
         D = 100,
-        E = 101,
         F = 102,
-        G = 103,
-        H = 104,
-        I = 105,
-        J = 106,
-        K = 107,
-        L = 108,
-        M = 109,
-        N = 110,
-        O = 111,
-        P = 112,
-        Q = 113,
         R = 114,
-        S = 115,
-        T = 116,
-        U = 117,
-        V = 118,
-        W = 119,
-        X = 120,
-        Y = 121,
-        Z = 122,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276
+        S = 115
     }
 
     public static class Input
@@ -162,26 +115,19 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public enum NetworkReachability
     {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
+        NotReachable = 0
     }
 
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -198,11 +144,6 @@ namespace UnityEngine
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
         }
 
         public static NetworkReachability internetReachability
@@ -281,29 +222,14 @@ namespace UnityEngine
             Emit(ToText(message), "", LogType.Log);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
         public static void LogWarning(object message)
         {
             Emit(ToText(message), "", LogType.Warning);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogError(object message)
         {
             Emit(ToText(message), "", LogType.Error);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
         }
 
         public static void LogException(Exception exception)
@@ -313,11 +239,6 @@ namespace UnityEngine
                 return;
             }
             Emit(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
 
         private static string ToText(object message)

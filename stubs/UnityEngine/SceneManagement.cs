@@ -9,11 +9,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return m_name ?? ""; }
         }
-
-        public bool isLoaded
-        {
-            get { return !string.IsNullOrEmpty(m_name); }
-        }
     }
 
     public static class SceneManager

@@ -21,11 +21,8 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
             m_task = Task.Run(() => Fetch(url, postData));
         }
-
-        public string url { get; private set; }
 
         public bool isDone
         {
@@ -36,11 +33,6 @@ namespace UnityEngine
                     return m_done;
                 }
             }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
         }
 
         public string error
