@@ -414,7 +414,7 @@ namespace UnityEngine
         }
     }
 
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -433,29 +433,9 @@ namespace UnityEngine
         {
             get { return new Color(1f, 1f, 1f, 1f); }
         }
-
-        public bool Equals(Color other)
-        {
-            return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Color c && Equals(c);
-        }
-
-        public override int GetHashCode()
-        {
-            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         public float x;
         public float y;
@@ -478,26 +458,6 @@ namespace UnityEngine
         public Vector2 min
         {
             get { return new Vector2(x, y); }
-        }
-
-        public bool Equals(Rect other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Rect r && Equals(r);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
         }
     }
 
