@@ -21,7 +21,6 @@ public class RPStorage : GSingletonMono<RPStorage>
 
 		GSingletonMono<RPUserManager>.Inst.Save(false);
 		GSingleton<RPQuestManager>.Inst.Save(false);
-		GCryptPlayerPrefs.Save();
 
 		onCallback(true);
 	}

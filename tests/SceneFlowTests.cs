@@ -65,6 +65,7 @@ public class SceneFlowTests : TestEngine
         Assert.Equal(0, user.GetScore(2));
         Assert.Equal("3&1", quest.GetAcceptData());
 
+        EngineHost.Frame();
         Restart();
         LoadSave();
         Assert.Equal(500, GSingletonMono<RPUserManager>.Inst.gold);
