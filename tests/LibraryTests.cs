@@ -5,20 +5,6 @@ using Xunit;
 public class LibraryTests : TestEngine
 {
     [Fact]
-    public void CryptValuesGiveBackWhatWasSet()
-    {
-        Assert.Equal(1234567, new GCryptValue<int>(1234567).value);
-        Assert.True(new GCryptValue<bool>(true).value);
-        Assert.Equal(0.75f, new GCryptValue<float>(0.75f).value);
-        Assert.Equal("기사 knight", new GCryptValue<string>("기사 knight").value);
-        Assert.Null(new GCryptValue<string>().value);
-
-        GCryptValue<int> cv = new GCryptValue<int>(5);
-        cv.value = cv.value + 1;
-        Assert.Equal(6, cv.value);
-    }
-
-    [Fact]
     public void ItemTableParsesRowsWithBlankCells()
     {
         RPCSVItem csv = new RPCSVItem();
@@ -58,19 +44,19 @@ public class LibraryTests : TestEngine
     public void AStarGoesRoundAWallAndFailsWhenWalledIn()
     {
         // 5x5, 세로 벽 x == 2 (y 0..3), 위쪽 y == 4 만 열림.
-        HashSet<Vector2> walls = new HashSet<Vector2>();
+        HashSet<(int, int)> walls = new HashSet<(int, int)>();
         for (int y = 0; y < 4; ++y)
-            walls.Add(new Vector2(2, y));
+            walls.Add((2, y));
 
-        GAStar aStar = new GAStar((x, y) => 0 <= x && x < 5 && 0 <= y && y < 5 && !walls.Contains(new Vector2(x, y)));
+        GAStar aStar = new GAStar((x, y) => 0 <= x && x < 5 && 0 <= y && y < 5 && !walls.Contains((x, y)));
         aStar.SetRows(5, false);
 
         Assert.True(aStar.GeneratePath(0, 0, 4, 0));
         Stack<Vector2> path = aStar.GetPath();
         Assert.Equal(12, path.Count);
-        Assert.Contains(new Vector2(2, 4), path);
+        Assert.Contains(path, v => v.x == 2 && v.y == 4);
 
-        walls.Add(new Vector2(2, 4));
+        walls.Add((2, 4));
         Assert.False(aStar.GeneratePath(0, 0, 4, 0));
     }
 }

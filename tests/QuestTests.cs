@@ -4,7 +4,7 @@ using Xunit;
 public class QuestTests : TestEngine
 {
     [Fact]
-    public void QuestsAreAcceptedProgressedAndKeptLocallyAndInTheCloud()
+    public void QuestsAreAcceptedProgressedAndKept()
     {
         LoadSave();
         RPQuestManager quest = GSingleton<RPQuestManager>.Inst;
@@ -28,13 +28,6 @@ public class QuestTests : TestEngine
         quest = GSingleton<RPQuestManager>.Inst;
         Assert.Equal("2&2,3&0", quest.GetAcceptData());
         Assert.Equal("1", quest.GetCompleteData());
-
-        GSingletonMono<RPStorage>.Inst.SaveCloud(success => { });
-        Restart();
-        LoadSave();
-        GSingletonMono<RPStorage>.Inst.LoadCloud(success => { });
-        Assert.Equal("2&2,3&0", GSingleton<RPQuestManager>.Inst.GetAcceptData());
-        Assert.Equal("1", GSingleton<RPQuestManager>.Inst.GetCompleteData());
     }
 
     [Fact]

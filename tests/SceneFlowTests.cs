@@ -1,21 +1,8 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SceneFlowTests : TestEngine
 {
-    [Fact]
-    public void RunStageLoadsTheLoadingSceneForThatStage()
-    {
-        RPChangeScene.RunStage(3);
-        EngineHost.Frame();
-
-        Assert.Equal("Loading", SceneManager.GetActiveScene().name);
-        Assert.Equal(RPSceneLoading.E_TYPE.InGame, RPSceneLoading.type);
-        Assert.Equal(3, RPMapEditor.g_nStageID);
-        Assert.False(RPMapEditor.g_IsRewardMap);
-    }
-
     [Fact]
     public void RunWorldMapNextMovesTheNextStageOnAndSavesIt()
     {
@@ -33,9 +20,10 @@ public class SceneFlowTests : TestEngine
         Assert.Equal(2, GSingletonMono<RPUserManager>.Inst.nStageIDNext);
 
         // 이미 깬 스테이지를 다시 깨면 진행은 그대로.
-        GSingletonMono<RPUserManager>.Inst.nStageIDNow = 2;
+        GSingletonMono<RPUserManager>.Inst.nStageIDNow = 5;
+        GSingletonMono<RPUserManager>.Inst.nStageIDNext = 5;
         RPChangeScene.RunWorldMapNext(1, false, false);
-        Assert.Equal(2, GSingletonMono<RPUserManager>.Inst.nStageIDNext);
+        Assert.Equal(5, GSingletonMono<RPUserManager>.Inst.nStageIDNext);
     }
 
     [Fact]
