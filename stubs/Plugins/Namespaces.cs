@@ -1,21 +1,12 @@
-// Stand-in for the plug-ins Kakera, NBlur and miLib.Utility: src names them only in `using` lines, so each namespace holds one empty placeholder.
+// Stand-in for the plug-ins Kakera, NBlur and miLib.Utility: src names them only in `using` lines, so each namespace is empty.
 namespace Kakera
 {
-    internal static class Placeholder
-    {
-    }
 }
 
 namespace NBlur
 {
-    internal static class Placeholder
-    {
-    }
 }
 
 namespace miLib.Utility
 {
-    internal static class Placeholder
-    {
-    }
 }

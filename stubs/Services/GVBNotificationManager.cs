@@ -1,33 +1,16 @@
-// Stand-in for the VoxelBusters push-notification wrapper: Add keeps the notification under a fresh id and returns it; Remove drops it. Nothing is delivered.
+// Stand-in for the VoxelBusters push-notification wrapper: Add keeps the notification's fire time under a fresh id and returns the id; Remove drops it. Nothing is delivered.
 using System;
 using System.Collections.Generic;
 
 public class GVBNotificationManager : GSingletonMono<GVBNotificationManager>
 {
-    public class Notification
-    {
-        public string id;
-        public string title;
-        public string ticker;
-        public string body;
-        public string sound;
-        public DateTime fireDate;
-    }
-
-    public Dictionary<string, Notification> dicNotification = new Dictionary<string, Notification>();
+    public Dictionary<string, DateTime> dicNotification = new Dictionary<string, DateTime>();
 
     public string Add(string userInfoKey, string userInfoValue, string title, string ticker, string body, string sound, long fireAfterSec)
     {
-        Notification noti = new Notification();
-        noti.id = Guid.NewGuid().ToString("N");
-        noti.title = title;
-        noti.ticker = ticker;
-        noti.body = body;
-        noti.sound = sound;
-        noti.fireDate = DateTime.Now.AddSeconds(fireAfterSec);
-
-        dicNotification[noti.id] = noti;
-        return noti.id;
+        string id = Guid.NewGuid().ToString("N");
+        dicNotification[id] = DateTime.Now.AddSeconds(fireAfterSec);
+        return id;
     }
 
     public void Remove(string id)

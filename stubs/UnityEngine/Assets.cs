@@ -23,11 +23,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-
-        public override string ToString()
-        {
-            return text;
-        }
     }
 
     public static class Resources
@@ -76,7 +71,7 @@ namespace UnityEngine
             string trimmed = path.Replace('\\', '/').Trim('/');
             string[] parts = trimmed.Split('/');
             string lastName = parts[parts.Length - 1];
-            if (type == typeof(Object) || type == typeof(TextAsset))
+            if (type == typeof(Object))
             {
                 string file = FindTextFile(trimmed);
                 if (file != null)
@@ -84,10 +79,6 @@ namespace UnityEngine
                     TextAsset text = new TextAsset(File.ReadAllBytes(file));
                     text.m_name = lastName;
                     return text;
-                }
-                if (type == typeof(TextAsset))
-                {
-                    return null;
                 }
                 if (string.Equals(parts[0], "Sounds", StringComparison.OrdinalIgnoreCase))
                 {
@@ -98,20 +89,6 @@ namespace UnityEngine
             if (type == typeof(GameObject))
             {
                 return new GameObject(lastName, false);
-            }
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                GameObject prefab = Load(path, typeof(GameObject)) as GameObject;
-                Component existing = prefab.GetComponent(type);
-                if (existing != null || type.IsAbstract)
-                {
-                    return existing;
-                }
-                return prefab.AddComponent(type);
-            }
-            if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type))
-            {
-                return null;
             }
             Object blank = (Object)Cloner.CreateInstance(type);
             blank.m_name = lastName;

@@ -7,8 +7,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
-        private readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
-        private readonly HashSet<string> m_triggers = new HashSet<string>();
 
         public void SetBool(string name, bool value)
         {
@@ -22,17 +20,14 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value)
         {
-            m_ints[name] = value;
         }
 
         public void SetTrigger(string name)
         {
-            m_triggers.Add(name);
         }
 
         public void ResetTrigger(string name)
         {
-            m_triggers.Remove(name);
         }
     }
 

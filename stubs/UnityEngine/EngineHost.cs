@@ -64,7 +64,6 @@ namespace UnityEngine
                 RunPhase("Update");
                 ProcessInvokes();
                 StepCoroutines(false);
-                RunPhase("LateUpdate");
                 s_inEndOfFrame = true;
                 StepCoroutines(true);
                 s_inEndOfFrame = false;

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): math value types (Mathf, Vector2, Vector3, Quaternion, Color, Rect) and Random.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -75,7 +74,7 @@ namespace UnityEngine
 
     }
 
-    public struct Vector2 : IEquatable<Vector2>
+    public struct Vector2
     {
         public float x;
         public float y;
@@ -126,16 +125,6 @@ namespace UnityEngine
             return new Vector2(a.x * d, a.y * d);
         }
 
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            return (a - b).sqrMagnitude < 9.99999944E-11f;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b)
-        {
-            return !(a == b);
-        }
-
         public static implicit operator Vector3(Vector2 v)
         {
             return new Vector3(v.x, v.y, 0f);
@@ -145,29 +134,9 @@ namespace UnityEngine
         {
             return new Vector2(v.x, v.y);
         }
-
-        public bool Equals(Vector2 other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Vector2 v && Equals(v);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-        }
     }
 
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
         public float x;
         public float y;
@@ -303,28 +272,18 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public bool Equals(Vector3 other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
-        }
-
         public override bool Equals(object other)
         {
-            return other is Vector3 v && Equals(v);
+            return other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         }
 
         public override int GetHashCode()
         {
             return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
     }
 
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -381,36 +340,6 @@ namespace UnityEngine
                 (1f - (yy + zz)) * v.x + (xy - wz) * v.y + (xz + wy) * v.z,
                 (xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
                 (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
-        }
-
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b)
-        {
-            return !(a == b);
-        }
-
-        public bool Equals(Quaternion other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion q && Equals(q);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 

@@ -110,16 +110,9 @@ namespace UnityEngine
             get { return m_isDone; }
         }
 
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             m_isDone = true;
-            Action<AsyncOperation> handler = completed;
-            if (handler != null)
-            {
-                handler(this);
-            }
         }
     }
 }

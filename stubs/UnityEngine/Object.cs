@@ -9,9 +9,6 @@ namespace UnityEngine
 {
     public class Object
     {
-        private static int s_nextId = 1;
-
-        private readonly int m_instanceId = s_nextId++;
         internal string m_name = "";
         internal bool m_destroyed;
         internal bool m_destroying;
@@ -53,11 +50,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return IsAlive(o);
-        }
-
         public override bool Equals(object other)
         {
             if (other == null)
@@ -69,12 +61,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return m_instanceId;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
+            return base.GetHashCode();
         }
 
         public static void Destroy(Object obj)

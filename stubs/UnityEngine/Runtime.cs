@@ -139,8 +139,6 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        public static event Action quitting;
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
@@ -178,23 +176,8 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            foreach (GameObject go in EngineHost.SceneObjects)
-            {
-                foreach (Component c in go.m_components.ToArray())
-                {
-                    if (c is MonoBehaviour mb && !mb.m_destroyed && mb.m_awoken)
-                    {
-                        EngineHost.CallMagic(mb, "OnApplicationQuit");
-                    }
-                }
-            }
             PlayerPrefs.Save();
             EngineHost.QuitRequested = true;
-            Action handler = quitting;
-            if (handler != null)
-            {
-                handler();
-            }
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)

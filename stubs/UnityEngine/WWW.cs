@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
-        private readonly Task m_task;
         private readonly object m_lock = new object();
         private bool m_done;
         private string m_error;
@@ -21,7 +20,7 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData)
         {
-            m_task = Task.Run(() => Fetch(url, postData));
+            Task.Run(() => Fetch(url, postData));
         }
 
         public bool isDone
