@@ -32,25 +32,16 @@ namespace UnityEngine
 
         public static Object Load(string path)
         {
-            return Load(path, typeof(Object));
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
             if (path == null)
             {
                 return null;
             }
-            string key = systemTypeInstance.FullName + "|" + path;
-            if (s_cache.TryGetValue(key, out Object cached) && Object.IsAlive(cached))
+            if (s_cache.TryGetValue(path, out Object cached) && Object.IsAlive(cached))
             {
                 return cached;
             }
-            Object asset = Create(path, systemTypeInstance);
-            if (asset != null)
-            {
-                s_cache[key] = asset;
-            }
+            Object asset = Create(path);
+            s_cache[path] = asset;
             return asset;
         }
 
@@ -66,33 +57,27 @@ namespace UnityEngine
             s_cache.Clear();
         }
 
-        private static Object Create(string path, Type type)
+        private static Object Create(string path)
         {
             string trimmed = path.Replace('\\', '/').Trim('/');
             string[] parts = trimmed.Split('/');
             string lastName = parts[parts.Length - 1];
-            if (type == typeof(Object))
+            Object asset;
+            string file = FindTextFile(trimmed);
+            if (file != null)
             {
-                string file = FindTextFile(trimmed);
-                if (file != null)
-                {
-                    TextAsset text = new TextAsset(File.ReadAllBytes(file));
-                    text.m_name = lastName;
-                    return text;
-                }
-                if (string.Equals(parts[0], "Sounds", StringComparison.OrdinalIgnoreCase))
-                {
-                    return Load(path, typeof(AudioClip));
-                }
-                return Load(path, typeof(GameObject));
+                asset = new TextAsset(File.ReadAllBytes(file));
             }
-            if (type == typeof(GameObject))
+            else if (string.Equals(parts[0], "Sounds", StringComparison.OrdinalIgnoreCase))
             {
-                return new GameObject(lastName, false);
+                asset = new AudioClip();
             }
-            Object blank = (Object)Cloner.CreateInstance(type);
-            blank.m_name = lastName;
-            return blank;
+            else
+            {
+                asset = new GameObject(lastName, false);
+            }
+            asset.m_name = lastName;
+            return asset;
         }
 
         private static string FindTextFile(string path)
