@@ -374,7 +374,7 @@ public class BossStatusManager : MonoBehaviour
 						
 			if (m_BossType != BossType.Boss && !BossAttackTime && !m_LostStage)
             {
-                int Percent = Random.Range(0, 101);
+                int Percent = Random.Range(0, 100);
 
                 if (Percent < 10)
                 {

@@ -161,9 +161,9 @@ public class GAStar
         for (int i = 0; i < nChildCnt; ++i)
         {
             pChild = pNode.pChild[i];
-            if (nG + 1 < pChild.nG)
+            if (nG + _GetMoveCost(pChild) < pChild.nG)
             {
-                pChild.nG = nG + 1;
+                pChild.nG = nG + _GetMoveCost(pChild);
                 pChild.nF = pChild.nG + pChild.nH;
                 pChild.pParent = pNode;
                 m_stackNode.Push(pChild);
@@ -179,7 +179,7 @@ public class GAStar
             for (int i = 0; i < nChildCnt; i++)
             {
                 pChild = pTmp.pChild[i];
-                if (pTmp.nG + 1 < pChild.nG)
+                if (pTmp.nG + _GetMoveCost(pChild) < pChild.nG)
                 {
                     pChild.nG = pTmp.nG + _GetMoveCost(pChild);
                     pChild.nF = pChild.nG + pChild.nH;
@@ -266,6 +266,18 @@ public class GAStar
                 pCheckTmp.pParent = pParent;
                 pCheckTmp.nG = nG;
                 pCheckTmp.nF = nG + pCheckTmp.nH;
+
+                S_Node pPrev = m_pOpen;
+                if (pPrev == pCheckTmp)
+                    m_pOpen = pCheckTmp.pNext;
+                else
+                {
+                    while (pPrev.pNext != pCheckTmp)
+                        pPrev = pPrev.pNext;
+                    pPrev.pNext = pCheckTmp.pNext;
+                }
+                pCheckTmp.pNext = null;
+                _Add2Open(pCheckTmp);
             }
         }
         //If there is same node in closed list, => Close list regards as child... check G < close's G

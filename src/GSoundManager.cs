@@ -33,7 +33,7 @@ public class GSoundManager : GSingletonMono<GSoundManager> {
 			m_IsSFXMute = value;
 			foreach (KeyValuePair<string, List<GSound> > data in sfxSoundList) {
 				for (int n=0, count=data.Value.Count; n<count; ++n) {
-					if (false == data.Value[n].gameObject.activeSelf)
+					if (null == data.Value[n] || false == data.Value[n].gameObject.activeSelf)
 						continue;
 					data.Value[n].mute = value;
 				}
@@ -121,6 +121,8 @@ public class GSoundManager : GSingletonMono<GSoundManager> {
 				continue;
 			}
 			if (false == sound.gameObject.activeSelf) {
+				sound.transform.parent		= (null == tmParent) ? transform : tmParent;
+				sound.transform.position	= (null != tmParent) ? tmParent.position : Vector3.zero;
 				return sound;
 			}
 		}

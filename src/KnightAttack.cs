@@ -131,13 +131,13 @@ public class KnightAttack : MonoBehaviour
         {
             for (int w = 0; w < GSingletonMono<RPStageManager>.Inst.blockManager.m_mapData.m_ptBlockCount.x; w++)
             {
-                if (GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w, h].m_eType == RPBlock.E_TYPE.Boss)
+                if (null != GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w, h] && GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w, h].m_eType == RPBlock.E_TYPE.Boss)
                 {
                     m_Boss = GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w,h];
                     exitFor = true;
                     break;
                 }
-                else if (GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w, h].m_eType == RPBlock.E_TYPE.MBoss)
+                else if (null != GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w, h] && GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w, h].m_eType == RPBlock.E_TYPE.MBoss)
                 {
                     m_Boss = GSingletonMono<RPStageManager>.Inst.blockManager.m_blocks[w, h];
                     exitFor = true;

@@ -149,7 +149,7 @@ public class MonsterAttack : MonoBehaviour {
             if (ptPrincess.x < ptSel.x) {
                 blockPrincess.eState = RPBlock.E_STATE.PrincessDamageL;
             }
-            else if (ptPrincess.x > ptSel.x) {
+            else {
                 blockPrincess.eState = RPBlock.E_STATE.PrincessDamageR;
             }
 

@@ -333,7 +333,7 @@ public class RPBlockManager : MonoBehaviour
                 // 마지막 Princess
                 if (m_mapData.m_blocks[x,y]== RPMapData.E_BLOCK_TYPE.Princess && GSingletonMono<RPUserManager>.Inst.LastPrincess == false && GSingletonMono<RPStageManager>.Inst.stageID == 174)
                     GSingletonMono<RPStageManager>.Inst.LastPrincess = true;
-                else
+                else if (m_mapData.m_blocks[x,y]== RPMapData.E_BLOCK_TYPE.Princess)
                     GSingletonMono<RPStageManager>.Inst.LastPrincess = false;
 
 
@@ -1011,7 +1011,8 @@ public class RPBlockManager : MonoBehaviour
         {
             if (nRand == m_mapData.m_listUseBlock.Count)
             {
-                if (0 < m_mapData.maxLimitLog)
+                if (0 < m_mapData.maxLimitLog && nLogCount < m_mapData.maxLimitLog &&
+                    mapData.completeLog > GSingletonMono<RPStageManager>.Inst.GetItemCount(RPBlock.E_ITEM.Log))
                 {
                     return _CreateBlock("Prefabs_v2/Block/Log", nX, nY);
                 }

@@ -661,13 +661,13 @@ public class RPMapEditor : MonoBehaviour
 
 		if (GUI.Button (new Rect (labelPos, startY + 30 + 8 + 8, 150 + 100, 19), "Save & Test"))
 		{
-			gameUi.SetActive (true);
-
             if (!fileName.Contains (".txt"))
 				fileName += ".txt";
 			
             if (!SaveMap (fileName))
 				return;
+
+			gameUi.SetActive (true);
 
 			for (int i = 0; i < 10; i++)
 			{
@@ -818,8 +818,9 @@ public class RPMapEditor : MonoBehaviour
 
     IEnumerator Load_Create_Point(int X, int Y, int Counts, int MaxCount)
     {
+        bool IsBoss = LoadBossCheck;
         yield return new WaitForSeconds(0.05f);
-        if (!LoadBossCheck)
+        if (!IsBoss)
         {
             MBoss_Moving_Point.Add(new Vector2(X, Y));
             MBoss_Point_Check.Add(new Vector2(X, Y));
@@ -1160,7 +1161,7 @@ public class RPMapEditor : MonoBehaviour
         {
             while (Count < Save_In_Point.Count)
             {
-                Check_Get_Points = new List<Vector2>(Save_In_Point["MBoss Point" + Count]);
+                Check_Get_Points = new List<Vector2>(Save_In_Point.ContainsKey("MBoss Point" + Count) ? Save_In_Point["MBoss Point" + Count] : new List<Vector2>());
                 if (Check_Get_Points.Contains(new Vector2(PointX, PointY)))
                 {
                     if (Count == Save_In_Point.Count - 1)
@@ -1191,8 +1192,7 @@ public class RPMapEditor : MonoBehaviour
         {
             while (Count < Save_In_Point.Count)
             {
-                Check_Get_Points = Save_In_Point["Boss Point" + Count];
-                if (Check_Get_Points.Contains(new Vector2(PointX, PointY)))
+                if (Save_In_Point.TryGetValue("Boss Point" + Count, out Check_Get_Points) && Check_Get_Points.Contains(new Vector2(PointX, PointY)))
                 {
                     Save_In_Point.Remove("Boss Point" + Count);
                     yield return StartCoroutine(PointDestroy(Check_Get_Points));
@@ -1248,7 +1248,7 @@ public class RPMapEditor : MonoBehaviour
         int SaveCount = Save_In_Point.Count;
         for (int i = Count; i < SaveCount; i++)
         {
-            if (!Boss_OR_MBoss)
+            if (Save_In_Point.ContainsKey("MBoss Point" + (i + 1)))
             {
                 List<Vector2> SaveTmp = new List<Vector2>(Save_In_Point["MBoss Point" + (i + 1)]);
                 Save_In_Point.Remove("MBoss Point" + (i + 1));
@@ -1275,8 +1275,8 @@ public class RPMapEditor : MonoBehaviour
             }
             else if ((int)eType == 0)
             {
-                int ConvertX = int.Parse(Point) % 10;
-                int ConvertY = int.Parse(Point) / 10;
+                int ConvertX = int.Parse(tmParent.name) % 10;
+                int ConvertY = int.Parse(tmParent.name) / 10;
                 StartCoroutine(Points_Saved_Check(ConvertX, ConvertY));
             }
         }
@@ -1673,7 +1673,7 @@ public class RPMapEditor : MonoBehaviour
                 Destroy(tmp);
             }
         }
-        else if (Boss_Point_Object.Count > 0)
+        if (Boss_Point_Object.Count > 0)
         {
             for (int i = Boss_Point_Object.Count - 1; i >= 0; i--)
             {

@@ -93,7 +93,7 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 			GSingletonMono<RPUserManager>.Inst.SetUpgradeDoneCount(i, GCryptPlayerPrefs.GetInt($"updateGuideDoneCount_{i}", 0));
 		}
 
-		for(int i =0; i<5; i++)
+		for(int i =0; i<6; i++)
         {
 			GSingletonMono<RPUserManager>.Inst.SetKnightGuideHide(i, GCryptPlayerPrefs.GetString($"KnightGuide{i}", null));
 		}

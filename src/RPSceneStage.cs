@@ -33,10 +33,12 @@ public class RPSceneStage : UnityEngine.MonoBehaviour
       }
     }
 
+#if UNITY_EDITOR
     if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Alpha1))
     {
       GSingletonMono<RPUserManager>.Inst.UpdateItem(RPCSVItem.E_ITEM.Sleep, 10, true);
     }
+#endif
 
     if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.A))
     {

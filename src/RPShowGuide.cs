@@ -153,7 +153,7 @@ public class RPShowGuide : GSingletonMono<RPShowGuide>
 
 	bool MuteCheck()
 	{
-		for(int i = 0; i < 5; i++)
+		for(int i = 0; i < 6; i++)
 		{
 			if(GSingletonMono<RPUserManager>.Inst.GetKnightGuideHide(i) == guideEvent.key.ToString())
 			{

@@ -585,7 +585,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 				m_IsPrincess = true;
 			}
 
-			if( 0 < m_currentBlock.mapData.maxLimitLog || 0 < m_currentBlock.mapData.maxLimitCoin )
+			if( 0 < blockManager.mapData.maxLimitLog || 0 < blockManager.mapData.maxLimitCoin )
 			{
 				blockManager.CheckLogCoin();
 			}
@@ -688,11 +688,10 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 					break;
 
 				case E_STATE.UseItemSummon:	
-					SummonsInUse = true;
 					m_ptSelClick = m_currentBlock.GetPos2Sel (go.transform.localPosition);
 
 					if (_FindItemSelect ((int)m_ptSelClick.x, (int)m_ptSelClick.y)) {
-					
+						SummonsInUse = true;
 						blockManager.ShowSummonShowFx((int)m_ptSelClick.x, (int)m_ptSelClick.y);
 						
 						GSingletonMono<GPoolManager>.Inst.Delete(m_currentBlock.blocks[(int)m_ptSelClick.x, (int)m_ptSelClick.y].gameObject);
@@ -1083,7 +1082,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 				PlayerSel = m_currentBlock.GetPos2Sel( m_currentBlock.blockPrincess2.tmCache.localPosition);
 			}
 
-			if( false == isHaveKey || false == isHaveTorchLight) {
+			if( ( null != m_currentBlock.blockCamp && false == isHaveTorchLight ) || ( null == m_currentBlock.blockCamp && false == isHaveKey ) ) {
 				MovePoint = RPBlockManager.KeyPoint;
 			}
 			else {

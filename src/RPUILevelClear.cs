@@ -174,6 +174,8 @@ public class RPUILevelClear : RPUIBase<RPUILevelClear>
 	void OnFaceBookRequestSuccess()
 	{
 		m_nFaceRequestCount++;
+		if(2 == m_nFaceRequestCount)
+			isFBConnected = true;
 	}
 
 	//************************************************************
@@ -199,9 +201,9 @@ public class RPUILevelClear : RPUIBase<RPUILevelClear>
 
 			RPPlayerPrefs.Inst.SaveFriendScore();
 
-			if((null != RPUILevelClear.Inst) && RPUserManager.GetMapID(RPUILevelClear.Inst.m_nStageID, RPUILevelClear.Inst.m_IsReward) == nMapID)
+			if((null != RPUILevelClear.Inst) && RPWorldMap.GetC2SMapID(RPUserManager.GetMapID(RPUILevelClear.Inst.m_nStageID, RPUILevelClear.Inst.m_IsReward)) == nMapID)
 			{
-				_UpdateRank();
+				RPUILevelClear.Inst._UpdateRank();
 			}
 		}
 	}
@@ -276,7 +278,7 @@ public class RPUILevelClear : RPUIBase<RPUILevelClear>
 			// 마지막으로 클리어한 스테이지보다 높은 인덱스면 무시
 			if(nMapIndex > GSingletonMono<RPUserManager>.Inst.GetFriendMapID(GSingletonMono<GFaceBookManager>.Inst.listFriend[i].id)) continue;
 
-			RPUserManager.S_Friend friend = GSingletonMono<RPUserManager>.Inst.GetFriendScore(GSingletonMono<GFaceBookManager>.Inst.listFriend[i].id, nMapID);
+			RPUserManager.S_Friend friend = GSingletonMono<RPUserManager>.Inst.GetFriendScore(GSingletonMono<GFaceBookManager>.Inst.listFriend[i].id, nMapIndex);
 			if(null != friend)
 			{
 				double nDiffMinutes = System.DateTime.UtcNow.Subtract(friend.dtUTC).TotalMinutes;

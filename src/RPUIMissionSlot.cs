@@ -25,11 +25,6 @@ public class RPUIMissionSlot : MonoBehaviour
 			{
 				m_stCSV = GSingletonMono<RPCSVManager>.Inst.mission.GetData(value);
 
-				if(null != m_goItem)
-				{
-					Destroy(m_goItem);
-					m_goItem = null;
-				}
 				uiLabelCount.gameObject.SetActive(true);
 				this.enabled = true;
 				_UpdateCount();
@@ -41,6 +36,11 @@ public class RPUIMissionSlot : MonoBehaviour
 				this.enabled = false;
 			}
 
+			if(null != m_goItem)
+			{
+				Destroy(m_goItem);
+				m_goItem = null;
+			}
 			m_goItem = Instantiate(Resources.Load(strPrefabResName)) as GameObject;
 			Transform tm = m_goItem.transform;
 			tm.parent = this.transform;

@@ -24,7 +24,7 @@ public class RPUINavi : MonoBehaviour
 	{
 		m_goKnight = Instantiate(Resources.Load("Prefabs_v2/HUD(InGame) Puzzle Navi/PN_Icon_Knight")) as GameObject;
 
-		m_uiLabelFoot.text = "[b]x" + GSingletonMono<RPUserManager>.Inst.PlayerFootCount + "[b]";
+		m_uiLabelFoot.text = "[b]x" + GSingletonMono<RPUserManager>.Inst.PlayerFootCount + "[/b]";
 		nPos = 0;
 	}
 }

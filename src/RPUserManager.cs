@@ -119,7 +119,7 @@ public class RPUserManager : GSingletonMono<RPUserManager>
     }
 
 	//___________________________________________________
-	GCryptValue<string>[] KnightGuide = new GCryptValue<string>[5];
+	GCryptValue<string>[] KnightGuide = new GCryptValue<string>[6];
     public void SetKnightGuideHide(int nSel, string nType)
     {
         if (KnightGuide[nSel] == null)
