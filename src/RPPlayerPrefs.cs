@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using miLib.Utility;
 
 public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
@@ -63,11 +64,11 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 			GSingletonMono<RPUserManager>.Inst.SetWorldClearNum(i, GCryptPlayerPrefs.GetInt($"ClearWorld_{i}", 0));
 		}
 
-		GSingletonMono<RPUserManager>.Inst.dtCharge              = DateTime.Parse(GCryptPlayerPrefs.GetString("charge", DateTime.UtcNow.ToString()));
+		GSingletonMono<RPUserManager>.Inst.dtCharge              = DateTime.Parse(GCryptPlayerPrefs.GetString("charge", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 		string sLogin = GCryptPlayerPrefs.GetString("login", string.Empty);
 		if (!string.IsNullOrEmpty(sLogin))
 		{
-			GSingletonMono<RPUserManager>.Inst.dtLogin           = DateTime.Parse(sLogin);
+			GSingletonMono<RPUserManager>.Inst.dtLogin           = DateTime.Parse(sLogin, CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -77,7 +78,7 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 		string sGmLogin = GCryptPlayerPrefs.GetString("gamelogin", string.Empty);
 		if (!string.IsNullOrEmpty(sGmLogin))
 		{
-			GSingletonMono<RPUserManager>.Inst.gmLogin = DateTime.Parse(sGmLogin);
+			GSingletonMono<RPUserManager>.Inst.gmLogin = DateTime.Parse(sGmLogin, CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -100,10 +101,10 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 
         GSingletonMono<RPUserManager>.Inst.GuidCheckNum		= GCryptPlayerPrefs.GetInt("GuideNum", 0);
 
-		string sInitTime = GCryptPlayerPrefs.GetString("initTime", DateTime.Now.ToString());
+		string sInitTime = GCryptPlayerPrefs.GetString("initTime", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		if (!string.IsNullOrEmpty(sInitTime))
         {
-			GSingletonMono<RPUserManager>.Inst.dtInitTime = DateTime.Parse(sInitTime);
+			GSingletonMono<RPUserManager>.Inst.dtInitTime = DateTime.Parse(sInitTime, CultureInfo.InvariantCulture);
 		}
 		else
         {
@@ -116,7 +117,7 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 		if (enabled == false) return;
 
 		GCryptPlayerPrefs.SetBool("init", GSingletonMono<RPUserManager>.Inst.isInit);
-		GCryptPlayerPrefs.SetString("initTime", GSingletonMono<RPUserManager>.Inst.dtInitTime.ToString());
+		GCryptPlayerPrefs.SetString("initTime", GSingletonMono<RPUserManager>.Inst.dtInitTime.ToString(CultureInfo.InvariantCulture));
 		m_IsSave = true;
 	}
 
@@ -130,13 +131,13 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 	{
 		if (enabled == false) return;
 		
-		GCryptPlayerPrefs.SetString("login", GSingletonMono<RPUserManager>.Inst.dtLogin.ToString());
+		GCryptPlayerPrefs.SetString("login", GSingletonMono<RPUserManager>.Inst.dtLogin.ToString(CultureInfo.InvariantCulture));
 		m_IsSave = true;
 	}
 
 	public void SaveLoginTime()
 	{
-		GCryptPlayerPrefs.SetString("gamelogin" , GSingletonMono<RPUserManager>.Inst.gmLogin.ToString());
+		GCryptPlayerPrefs.SetString("gamelogin" , GSingletonMono<RPUserManager>.Inst.gmLogin.ToString(CultureInfo.InvariantCulture));
 		m_IsSave = true;
     }
 
@@ -182,7 +183,7 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 	{
 		if (enabled == false) return;
 
-		GCryptPlayerPrefs.SetString("charge", GSingletonMono<RPUserManager>.Inst.dtCharge.ToString());
+		GCryptPlayerPrefs.SetString("charge", GSingletonMono<RPUserManager>.Inst.dtCharge.ToString(CultureInfo.InvariantCulture));
 		m_IsSave = true;
 	}
 
@@ -269,7 +270,7 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 				var s = new System.Collections.Generic.Dictionary<string, object>();
 				s.Add("mapid", sc.Key);
 				s.Add("score", sc.Value.nScore);
-				s.Add("time" , sc.Value.dtUTC.ToString());
+				s.Add("time" , sc.Value.dtUTC.ToString(CultureInfo.InvariantCulture));
 				ss.Add(s);
 			}
 
@@ -339,16 +340,19 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 	public void BossMapClear()
     {
 		GCryptPlayerPrefs.SetBool("BossMap", GSingletonMono<RPUserManager>.Inst.BossMap);
+		m_IsSave = true;
 	}
 
 	public void LastMapMerchant()
     {
 		GCryptPlayerPrefs.SetBool("LastMerchantMap", GSingletonMono<RPUserManager>.Inst.LastMerchant);
+		m_IsSave = true;
 	}
 
 	public void LastMapPrincess()
     {
 		GCryptPlayerPrefs.SetBool("LastPrincessMap", GSingletonMono<RPUserManager>.Inst.LastPrincess);
+		m_IsSave = true;
 	}
 
 	public void SaveDailyLvCleartCount()

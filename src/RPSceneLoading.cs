@@ -124,7 +124,7 @@ public class RPSceneLoading : UnityEngine.MonoBehaviour
           {
             yield return StartCoroutine(DataDownLoders());
 
-            m_fAniProgress = 2.0f;
+            m_fAniProgress = 0.1f;
 
             // 게임센터 로그인 콜벡함수
             if (false == GSingletonMono<GVBGameServicesManager>.Inst.authenticated)
@@ -379,9 +379,9 @@ public class RPSceneLoading : UnityEngine.MonoBehaviour
 
         GSingletonMono<RPUserManager>.Inst.SetFriendMapID(strID, nStageID);
       }
-
-      ++m_nFaceRequestCount;
     }
+
+    ++m_nFaceRequestCount;
   }
   #endregion
 }

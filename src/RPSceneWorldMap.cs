@@ -63,11 +63,13 @@ public class RPSceneWorldMap : MonoBehaviour
 	
 	private void Update()
 	{
+#if UNITY_EDITOR
 		if( Input.GetKeyDown( KeyCode.R ) )
 		{
 			GCryptPlayerPrefs.DeleteAll();
 			RPChangeScene.RunIntro( true );
 		}
+#endif
 		
 		if( Input.GetKeyDown( KeyCode.Escape ) )
 		{

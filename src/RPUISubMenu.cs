@@ -158,7 +158,7 @@ public class RPUISubMenu : RPUIBase<RPUISubMenu>
 	public void ApplySafeArea()
 	{
 		int baseVal = (int)uiGameservide.bottomAnchor.absolute;
-		float offset = Screen.safeArea.yMax - Screen.height;
+		float offset = Screen.safeArea.min.y;
 
 		if(!Mathf.Approximately (offset, 0f))
 		{

@@ -26,7 +26,7 @@ public class RPUIWorldMapFairy : MonoBehaviour
 	{
 		set 
 		{
-			if(m_eState != value)
+			if(m_eState != value || E_STATE.hide == value)
 			{
 				m_eState = value;
 

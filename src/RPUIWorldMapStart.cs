@@ -233,7 +233,7 @@ public class RPUIWorldMapStart : RPUIBase<RPUIWorldMapStart>
 			if( nMapIndex > GSingletonMono<RPUserManager>.Inst.GetFriendMapID( GSingletonMono<GFaceBookManager>.Inst.listFriend[ n ].id ) )
 				continue;
 
-			RPUserManager.S_Friend data = GSingletonMono<RPUserManager>.Inst.GetFriendScore( GSingletonMono<GFaceBookManager>.Inst.listFriend[ n ].id, nMapID );
+			RPUserManager.S_Friend data = GSingletonMono<RPUserManager>.Inst.GetFriendScore( GSingletonMono<GFaceBookManager>.Inst.listFriend[ n ].id, nMapIndex );
 
 			if( null != data )
 			{
@@ -293,9 +293,9 @@ public class RPUIWorldMapStart : RPUIBase<RPUIWorldMapStart>
 
 		// 현재 월드맵의 스테이지라면 업데이트
 		if( null != RPUIBase<RPUIWorldMapStart>.Inst )
-		if( RPUserManager.GetMapID( RPUIBase<RPUIWorldMapStart>.Inst.m_nStageID, RPUIBase<RPUIWorldMapStart>.Inst.m_IsReward ) == nMapID )
+		if( RPWorldMap.GetC2SMapID( RPUserManager.GetMapID( RPUIBase<RPUIWorldMapStart>.Inst.m_nStageID, RPUIBase<RPUIWorldMapStart>.Inst.m_IsReward ) ) == nMapID )
 		{
-			_UpdateRank();
+			RPUIBase<RPUIWorldMapStart>.Inst._UpdateRank();
 		}
 	}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using Facebook.MiniJSON;
 using System.Collections.Generic;
 using System.Text;
@@ -519,14 +520,14 @@ public class RPUserManager : GSingletonMono<RPUserManager>
             if (nHeart != heart)
             {
                 GSingletonMono<RPPlayerPrefs>.Inst.SaveHeart();
-                dtCharge = DateTime.UtcNow;
+                dtCharge = dtCharge.AddSeconds(1200 * (heart - nHeart));
                 GSingletonMono<RPPlayerPrefs>.Inst.SaveCharge();
             }
         }
 
         if (!m_IsRewardDaily)
         {
-            if (m_dtLogin.Day != DateTime.Now.Day)
+            if (m_dtLogin.Date != DateTime.Now.Date)
             {
                 m_IsRewardDaily = true;
                 m_IsResetClearLvCount = true;
@@ -659,7 +660,7 @@ public class RPUserManager : GSingletonMono<RPUserManager>
 			for(int j = 0; j < lsScore.Count; j++)
 			{
 				Dictionary<string, object> dicScore				= (Dictionary<string, object>)lsScore[j];
-				SetFriendScore(id, (int)(long)dicScore["mapid"], (int)(long)dicScore["score"], DateTime.Parse((string)dicScore["time"]));
+				SetFriendScore(id, (int)(long)dicScore["mapid"], (int)(long)dicScore["score"], DateTime.Parse((string)dicScore["time"], CultureInfo.InvariantCulture));
 			}
 			
 		}

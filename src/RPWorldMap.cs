@@ -626,6 +626,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 
 	public bool FaceBookLevelCheck(int nSel, int WorldNum)
 	{
+		FaceBookWorld = -1;
 		if(nSel < 181 && WorldNum < 4)
 		{
 			//world Num Check
@@ -636,6 +637,11 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 					FaceBookWorld = RPConfig.WORLD_ALL_NUM[(int)WorldNumber-1] - (RPConfig.WORLD_MAX_NUM[(int)WorldNumber-1] - nSel);
 					return true;
 				}
+			}
+			else if(nSel > 0 && nSel <= RPConfig.WORLD_MAX_NUM[WorldNum-1])
+			{
+				FaceBookWorld = RPConfig.WORLD_ALL_NUM[(int)WorldNumber-1] - (RPConfig.WORLD_MAX_NUM[(int)WorldNumber-1] - nSel);
+				return true;
 			}
 		}
 		else if(nSel >= 181 && WorldNum >= 4)

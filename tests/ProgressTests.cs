@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -62,6 +63,7 @@ public class ProgressTests : TestEngine
         user.dtCharge = DateTime.UtcNow.AddSeconds(-1300);
         EngineHost.Frame();
         Assert.Equal(1, user.heart);
+        Assert.InRange(DateTime.UtcNow.Subtract(user.dtCharge).TotalSeconds, 99, 101);
         Assert.Single(push.dicNotification);
 
         user.dtCharge = DateTime.UtcNow.AddSeconds(-10000);
@@ -76,9 +78,33 @@ public class ProgressTests : TestEngine
     }
 
     [Fact]
+    public void SavedDatesComeBackUnderAnotherLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            LoadSave();
+            DateTime dtCharge = new DateTime(2026, 1, 25, 10, 0, 0);
+            GSingletonMono<RPUserManager>.Inst.dtCharge = dtCharge;
+            GSingletonMono<RPPlayerPrefs>.Inst.SaveCharge();
+            EngineHost.Frame();
+
+            Restart();
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            LoadSave();
+            Assert.Equal(dtCharge, GSingletonMono<RPUserManager>.Inst.dtCharge);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void DailyClearCountIsResetOnANewDay()
     {
-        GCryptPlayerPrefs.SetString("login", DateTime.Now.ToString());
+        GCryptPlayerPrefs.SetString("login", DateTime.Now.ToString(CultureInfo.InvariantCulture));
         GCryptPlayerPrefs.SetInt("dailyLvClearCount", 5);
         LoadSave();
         RPUserManager user = GSingletonMono<RPUserManager>.Inst;

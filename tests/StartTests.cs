@@ -37,5 +37,14 @@ public class StartTests : TestEngine
         StartAndClickStart();
         Assert.Equal(new[] { "Intro", "Loading Intro", "Worldmap" }, m_listScene);
         Assert.Equal("Worldmap", SceneManager.GetActiveScene().name);
+
+        // R 키는 저장을 지우지 않는다.
+        using (StartHost host = new StartHost(TextWriter.Null))
+        {
+            host.Do("R");
+        }
+        Restart();
+        StartAndClickStart();
+        Assert.Equal("Worldmap", SceneManager.GetActiveScene().name);
     }
 }
