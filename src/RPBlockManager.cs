@@ -987,6 +987,7 @@ public class RPBlockManager : MonoBehaviour
     public RPBlock AddBlock(int nX, int nY, bool IsCreate)
     {
         int nRand = 0;
+        bool IsLog = false;
 
         if (false == IsCreate)
         {
@@ -995,6 +996,7 @@ public class RPBlockManager : MonoBehaviour
                 mapData.completeLog > GSingletonMono<RPStageManager>.Inst.GetItemCount(RPBlock.E_ITEM.Log))
             {
                 nRand += 1;
+                IsLog = true;
             }
 
             if (0 < m_mapData.maxLimitCoin &&
@@ -1011,8 +1013,7 @@ public class RPBlockManager : MonoBehaviour
         {
             if (nRand == m_mapData.m_listUseBlock.Count)
             {
-                if (0 < m_mapData.maxLimitLog && nLogCount < m_mapData.maxLimitLog &&
-                    mapData.completeLog > GSingletonMono<RPStageManager>.Inst.GetItemCount(RPBlock.E_ITEM.Log))
+                if (IsLog)
                 {
                     return _CreateBlock("Prefabs_v2/Block/Log", nX, nY);
                 }
