@@ -189,7 +189,7 @@ public class GAStar
             }
         }
     }
-    private void _CreateChild(S_Node pChild)
+    private void _CreateChild(S_Node pNode)
     {
         S_Node pTmp = new S_Node();
         int nInc = m_IsDiagonal ? 1 : 2;
@@ -233,8 +233,8 @@ public class GAStar
                     break;
             }
 
-            pTmp.nX = pChild.nX + nW;
-            pTmp.nY = pChild.nY + nH;
+            pTmp.nX = pNode.nX + nW;
+            pTmp.nY = pNode.nY + nH;
 
             if (m_ptEndPos.x != pTmp.nX || m_ptEndPos.y != pTmp.nY)
             {
@@ -242,7 +242,7 @@ public class GAStar
                     continue;
             }
 
-            _SetLinkChild(pChild, pTmp);
+            _SetLinkChild(pNode, pTmp);
         }
     }
     private void _SetLinkChild(S_Node pParent, S_Node pTmp)

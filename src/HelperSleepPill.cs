@@ -15,7 +15,7 @@ public class HelperSleepPill : MonoBehaviour
 {
     Animator   SleepAnim;
     Vector3    StartingPoint = Vector3.zero;
-    float PMDisValue;
+    float moveDistance;
     float StartTime;
     float TimeToMove;
     /// <summary>
@@ -43,16 +43,16 @@ public class HelperSleepPill : MonoBehaviour
         // the rotation does not bend the path.
         StartingPoint = GSingletonMono<RPStageManager>.Inst.SleepPillBullet.parent.position;
         scaleRate = GSingletonMono<RPStageManager>.Inst.m_currentBlock.scaleRate;
-        PMDisValue = Vector2.Distance(StartingPoint, GSingletonMono<RPStageManager>.Inst.sleepTarget.position) / scaleRate;
+        moveDistance = Vector2.Distance(StartingPoint, GSingletonMono<RPStageManager>.Inst.sleepTarget.position) / scaleRate;
         // Same rule as GetInItem. Above 1, the time equals the raw distance floored to tenths.
         // Otherwise it is the scaled distance floored to tenths, e.g. a scaled 0.87 gives 0.8 s.
-        if (1f < PMDisValue)
+        if (1f < moveDistance)
         {
-            TimeToMove = Mathf.Floor((PMDisValue / (1f / scaleRate) * 10)) / 10;
+            TimeToMove = Mathf.Floor((moveDistance / (1f / scaleRate) * 10)) / 10;
         }
         else
         {
-            TimeToMove = Mathf.Floor((PMDisValue / 1f * 10)) / 10;
+            TimeToMove = Mathf.Floor((moveDistance / 1f * 10)) / 10;
         }
         MoveDecision = true;
         StartCoroutine(USEItemSleep());

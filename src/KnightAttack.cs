@@ -157,10 +157,10 @@ public class KnightAttack : MonoBehaviour
         // Plays a random knight surprise voice.
         GSingletonMono<GSoundManager>.Inst.AddRnd(GSingletonMono<RPVoiceList>.Inst.knightSurprise);
         GameObject DamageMove = Instantiate(Resources.Load("Prefabs_v2/Notification/Notification (Moves)")) as GameObject;
-        Transform TS = DamageMove.GetComponent<Transform>();
-        TS.parent = FindParent().GetComponent<Transform>();
-        TS.localPosition = Vector3.zero;
-        TS.localScale = Vector3.one;
+        Transform tmNotify = DamageMove.GetComponent<Transform>();
+        tmNotify.parent = FindParent().GetComponent<Transform>();
+        tmNotify.localPosition = Vector3.zero;
+        tmNotify.localScale = Vector3.one;
 
         // Each hit costs one move, e.g. 1 left becomes 0 and the stage switches to Failure.
         GSingletonMono<RPStageManager>.Inst.moves--;
@@ -188,9 +188,9 @@ public class KnightAttack : MonoBehaviour
         // GetComponentInChildren returns the parent's own transform, and enumerating a Transform
         // yields only its direct children. The anchor must therefore be a direct child of the
         // parent.
-        Transform transforms = transform.parent.gameObject.GetComponentInChildren<Transform>();
+        Transform tmParent = transform.parent.gameObject.GetComponentInChildren<Transform>();
 
-        foreach (Transform Child in transforms)
+        foreach (Transform Child in tmParent)
         {
             if (Child.name == "Location (Notification)")
             {

@@ -102,15 +102,15 @@ public class MonsterAttack : MonoBehaviour {
             )
             return;
 
-        RPBlock block = RPStageManager.Inst.blockManager.blocks[nX, nY];
+        RPBlock blockTarget = RPStageManager.Inst.blockManager.blocks[nX, nY];
 
-        if (null == block)
+        if (null == blockTarget)
             return;
 
-        if (RPBlock.E_TYPE.Normal != block.m_eType)
+        if (RPBlock.E_TYPE.Normal != blockTarget.m_eType)
             return;
 
-        if (block.isMoving)
+        if (blockTarget.isMoving)
             return;
 
         m_listMove.Add(new Vector2(nX, nY));

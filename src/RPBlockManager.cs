@@ -742,8 +742,8 @@ public class RPBlockManager : MonoBehaviour
             m_mapData.m_ptBlockCount.x <= nX || m_mapData.m_ptBlockCount.y <= nY)
             return false;
 
-        Vector2 listBlock = new Vector2(nX, nY);
-        if (true == GSingletonMono<RPStageManager>.Inst.m_ByteCheck.Contains(listBlock))
+        Vector2 ptBlock = new Vector2(nX, nY);
+        if (true == GSingletonMono<RPStageManager>.Inst.m_ByteCheck.Contains(ptBlock))
             return true;
 
         return false;
@@ -754,11 +754,11 @@ public class RPBlockManager : MonoBehaviour
         if (_IsFootBlock(nX, nY))
         {
             // add
-            Vector2 listBlock = new Vector2(nX, nY);
-            if (true == listFootBlock.Contains(listBlock))
+            Vector2 ptBlock = new Vector2(nX, nY);
+            if (true == listFootBlock.Contains(ptBlock))
                 return;
 
-            listFootBlock.Add(listBlock);
+            listFootBlock.Add(ptBlock);
 
         }
         else
@@ -1808,8 +1808,8 @@ public class RPBlockManager : MonoBehaviour
     {
 
         GameObject go = GSingletonMono<GPoolManager>.Inst.Add(strResID, m_goBlockP.transform);
-        RPBlock tmCache = go.GetComponent<RPBlock>();
-        switch (tmCache.m_eType)
+        RPBlock block = go.GetComponent<RPBlock>();
+        switch (block.m_eType)
         {
             case RPBlock.E_TYPE.Normal:
             case RPBlock.E_TYPE.Monster:
@@ -1818,55 +1818,55 @@ public class RPBlockManager : MonoBehaviour
                 break;
 
             case RPBlock.E_TYPE.Knight:
-                m_blockKnight = tmCache;
+                m_blockKnight = block;
                 break;
 
             case RPBlock.E_TYPE.Princess:
-                m_blockPrincess = tmCache;
+                m_blockPrincess = block;
                 break;
 
             case RPBlock.E_TYPE.DoorKeeper:
-                m_blockDoor = tmCache;
+                m_blockDoor = block;
                 break;
 
             case RPBlock.E_TYPE.Rescuer:
-                m_blockRescuer = tmCache;
+                m_blockRescuer = block;
                 break;
 
             case RPBlock.E_TYPE.Wizard:
-                m_blockWizard = tmCache;
+                m_blockWizard = block;
                 break;
 
             case RPBlock.E_TYPE.Boss:
-                m_blockBoss = tmCache;
+                m_blockBoss = block;
                 break;
 
             case RPBlock.E_TYPE.MBoss:
-                m_blockBoss = tmCache;
+                m_blockBoss = block;
                 break;
 
             case RPBlock.E_TYPE.Princess2:
-                m_blockPrincess2 = tmCache;
+                m_blockPrincess2 = block;
                 break;
 
             case RPBlock.E_TYPE.Merchant:
-                m_blockMerchant = tmCache;
+                m_blockMerchant = block;
                 break;
             case RPBlock.E_TYPE.King:
-                m_blockKing = tmCache;
+                m_blockKing = block;
                 break;
 
 
 
             case RPBlock.E_TYPE.CampFire:
-                m_blockCamp = tmCache;
+                m_blockCamp = block;
                 break;
         }
 
-        tmCache.tmCache.localPosition = GetSel2Pos(x, y);
-        tmCache.tmCache.localScale = new Vector3(m_fScale, m_fScale, 1f);
+        block.tmCache.localPosition = GetSel2Pos(x, y);
+        block.tmCache.localScale = new Vector3(m_fScale, m_fScale, 1f);
         go.SetActive(true);
 
-        return tmCache;
+        return block;
     }
 }

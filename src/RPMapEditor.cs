@@ -509,9 +509,9 @@ public class RPMapEditor : MonoBehaviour
 		{
 			if (!fileName.Contains (".txt")) fileName += ".txt";
 
-			bool timeDelay = SaveMap (fileName);
+			bool isSaved = SaveMap (fileName);
 
-			if (!timeDelay) return;
+			if (!isSaved) return;
         }
 		if (GUI.Button (new Rect (labelPos + 40 + 60 + 4 + 60 + 4, startY + 15 + 4 + 4, 60, 19), "Load"))
 		{
@@ -1273,7 +1273,7 @@ public class RPMapEditor : MonoBehaviour
 			{
 				Destroy (tm.gameObject);
             }
-            else if ((int)eType == 0)
+            else if (eType == RPMapData.E_BLOCK_TYPE.Empty)
             {
                 int ConvertX = int.Parse(tmParent.name) % 10;
                 int ConvertY = int.Parse(tmParent.name) / 10;

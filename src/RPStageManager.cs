@@ -616,7 +616,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 		m_uiGuide = GameObject.Find( "Location (Guide Icon)" ).GetComponent<RPUIGuide>();
 		
 		m_hashItem.Clear();
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < (int)RPBlock.E_ITEM.Total; i++) {
 			m_hashItem.Add((RPBlock.E_ITEM)i, 0);
 		}
 		
@@ -639,8 +639,8 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 		return m_hashItem[ eItem ];
 	}
 
-	public void ContinueGame( int HP, int nMove, bool nHP ) {
-		if( nHP ) {
+	public void ContinueGame( int HP, int nMove, bool IsPrincessHP ) {
+		if( IsPrincessHP ) {
 			PrincessHp = HP;
 			moves += nMove;
 			m_eState = E_STATE.Idle;
@@ -761,8 +761,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 
 						SleepPillBullet.parent.position = m_currentBlock.blockKnight.tmCache.position;
 
-						Animator determine = SleepItem.GetComponentInChildren<Animator>();
-						determine.gameObject.AddComponent<HelperSleepPill>();
+						SleepItem.GetComponentInChildren<Animator>().gameObject.AddComponent<HelperSleepPill>();
 
 						ItemInUse = true;
 
@@ -969,28 +968,28 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 				yield return new WaitForSeconds(0.05f);
 			}
 			
-			GameObject GetEffect = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs_v2/Fx/Fx-Block-Object" + m_listSelBlock[i].m_nID));
-			Transform tmFxObject = GetEffect.transform;
+			GameObject goFxObject = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs_v2/Fx/Fx-Block-Object" + m_listSelBlock[i].m_nID));
+			Transform tmFxObject = goFxObject.transform;
 			
 			tmFxObject.parent = m_listSelBlock[i].gameObject.transform.parent;
 			
 			tmFxObject.localPosition = m_listSelBlock[i].gameObject.transform.localPosition;
 			tmFxObject.localScale = m_listSelBlock[i].gameObject.transform.localScale;
 			
-			EffectDepth = GetEffect.GetComponentInChildren<UISprite> ();
+			EffectDepth = goFxObject.GetComponentInChildren<UISprite> ();
 			BlockDepth = m_listSelBlock[i].gameObject.GetComponentInChildren<UISprite> ();
 			
 			if (m_listSelBlock [i].m_nID <= 10) {
 				EffectDepth.depth = BlockDepth.depth + 2;
 				int random = Random.Range( 1, 5);
 
-				GameObject GetEffect_land = (GameObject)Instantiate (Resources.Load ("Prefabs_v2/Fx/Fx-Block-Land"+random));
-				Transform LandEffect = GetEffect_land.transform;
+				GameObject goFxLand = (GameObject)Instantiate (Resources.Load ("Prefabs_v2/Fx/Fx-Block-Land"+random));
+				Transform LandEffect = goFxLand.transform;
 				LandEffect.parent = m_listSelBlock [i].transform.parent;
 				LandEffect.localPosition = m_listSelBlock [i].gameObject.transform.localPosition;
 				LandEffect.localScale = m_listSelBlock [i].gameObject.transform.localScale;
 
-				LandDepth = GetEffect_land.GetComponentInChildren<UISprite>();
+				LandDepth = goFxLand.GetComponentInChildren<UISprite>();
 				LandDepth.depth = BlockDepth.depth + 1;
 			}
 
@@ -1337,17 +1336,17 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 		
 		bool IsNotChange = false;
 		
-		int m_nObstacleID = -1;
+		int nObstacleID = -1;
 		
 		if (0 < m_currentBlock.CheckDestroyBlock( (int)ptSel.x - 1, (int)ptSel.y ) || 0 < m_currentBlock.CheckDestroyBlock( (int)ptSel.x + 1, (int)ptSel.y )) {
 			
 			if( 0 < m_currentBlock.CheckDestroyBlock( (int)ptSel.x - 1, (int)ptSel.y ) ) {
-				m_nObstacleID = m_currentBlock.CheckDestroyBlock( (int)ptSel.x - 1, (int)ptSel.y );
+				nObstacleID = m_currentBlock.CheckDestroyBlock( (int)ptSel.x - 1, (int)ptSel.y );
 				m_currentBlock.blockKnight.m_uiSpriteAttack.flip = UIBasicSprite.Flip.Horizontally;
 				m_currentBlock.blockKnight.m_uiSprite.flip = UIBasicSprite.Flip.Horizontally;
 				KnightAttack.g_ptSel.x = ptSel.x - 1;
 			} else {
-				m_nObstacleID = m_currentBlock.CheckDestroyBlock( (int)ptSel.x + 1, (int)ptSel.y );
+				nObstacleID = m_currentBlock.CheckDestroyBlock( (int)ptSel.x + 1, (int)ptSel.y );
 				m_currentBlock.blockKnight.m_uiSpriteAttack.flip = UIBasicSprite.Flip.Nothing;
 				m_currentBlock.blockKnight.m_uiSprite.flip = UIBasicSprite.Flip.Nothing;
 				KnightAttack.g_ptSel.x = ptSel.x + 1;
@@ -1360,15 +1359,15 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 				
 				if (m_currentBlock.blocks [(int)ptSel.x - 1, (int)ptSel.y].m_eType == RPBlock.E_TYPE.Monster) {
 					
-					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, m_nObstacleID);
+					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, nObstacleID);
 					
-					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, m_nObstacleID);
+					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, nObstacleID);
 					
 				} else {
 					
-					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, m_nObstacleID);
+					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, nObstacleID);
 					
-					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, m_nObstacleID);
+					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, nObstacleID);
 					
 				}
 				
@@ -1378,15 +1377,15 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 				
 				if (m_currentBlock.blocks [(int)ptSel.x + 1, (int)ptSel.y].m_eType == RPBlock.E_TYPE.Monster) {
 					
-					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, m_nObstacleID);
+					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, nObstacleID);
 					
-					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, m_nObstacleID);
+					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Monster, 1, nObstacleID);
 					
 				} else {
 					
-					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, m_nObstacleID);
+					GSingleton<RPQuestManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, nObstacleID);
 					
-					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, m_nObstacleID);
+					GSingleton<RPMissionManager>.Inst.Update (RPCSVQuest.E_TYPE.Obstacle, 1, nObstacleID);
 					
 				}
 				
@@ -1405,7 +1404,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 			
 			int j = (int)ptSel.y;
 			
-			if (Mathf.Approximately ((int)i, ptSel.x) == false) {
+			if (Mathf.Approximately (i, ptSel.x) == false) {
 				
 				if (m_currentBlock.CheckKeyBlock (i, j)) {
 					
@@ -1487,7 +1486,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 				
 				int j = (int)patSel.y;
 				
-				if (Mathf.Approximately ((int)i, patSel.x) == false) {
+				if (Mathf.Approximately (i, patSel.x) == false) {
 					
 					if (m_currentBlock.CheckKeyBlock (i, j)) {
 						GSingletonMono<RPShowGuide>.Inst.KeyBelongToKnight();
@@ -1792,8 +1791,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 
 			if( null != pFx )
 			{
-				RPCheckPointFxHide Hide = pFx.GetComponent<RPCheckPointFxHide>();
-				Hide.HideFx();
+				pFx.GetComponent<RPCheckPointFxHide>().HideFx();
 			}
 
 			GSingletonMono<RPUserManager>.Inst.SetScore( m_nStageID, m_IsReward, score );
@@ -2232,7 +2230,7 @@ public class RPStageManager : GSingletonMono<RPStageManager> {
 		
 		int i;
 		
-		for( i = 0; i < 3; i++ ) {
+		for( i = 0; i < (int)RPBlock.E_ITEM.Total; i++ ) {
 			m_hashItem[ (RPBlock.E_ITEM)i ] = 0;
 		}
 		
