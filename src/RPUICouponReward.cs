@@ -32,7 +32,7 @@ public class RPUICouponReward : RPUIBase<RPUICouponReward>
 
     public void AddGoods()
     {
-        foreach(KeyValuePair<string, int>tmItem in RPUISubMenu.Inst.getRewards)
+        foreach(KeyValuePair<string, int>kvReward in RPUISubMenu.Inst.getRewards)
         {
             GameObject go = Instantiate(Resources.Load("Prefabs_v2/Popup/Coupon/RewardList")) as GameObject;
             Transform tm = go.GetComponent<Transform>();
@@ -41,8 +41,8 @@ public class RPUICouponReward : RPUIBase<RPUICouponReward>
             tm.localScale = Vector3.one;
             UILabel lb = go.GetComponentInChildren<UILabel>();
             UISprite sp = go.GetComponentInChildren<UISprite>();
-            lb.text = string.Format("{0} x {1}",Localization.Get(tmItem.Key, true), tmItem.Value);
-            sp.spriteName = string.Format("Item-{0}", tmItem.Key);
+            lb.text = string.Format("{0} x {1}",Localization.Get(kvReward.Key, true), kvReward.Value);
+            sp.spriteName = string.Format("Item-{0}", kvReward.Key);
         }
 
         uItable.Reposition();

@@ -41,9 +41,9 @@ public class RPUIHeartShop : RPUIBase<RPUIHeartShop> {
 
         if (3 > GSingletonMono<RPUserManager>.Inst.heart) {
             int leftSecs = 1200 - (int)GSingletonMono<RPUserManager>.Inst.tsCharge.TotalSeconds;
-            int sec = leftSecs / 60;
-            int msec = leftSecs % 60;
-            uiLabelChargeTime.text = string.Format("[b]{0:D2}:{1:D2}[/b]", sec, msec);
+            int mins = leftSecs / 60;
+            int secs = leftSecs % 60;
+            uiLabelChargeTime.text = string.Format("[b]{0:D2}:{1:D2}[/b]", mins, secs);
         } else {
             Destroy(gameObject);
         }

@@ -157,7 +157,7 @@ public class RPUISubMenu : RPUIBase<RPUISubMenu>
 
 	public void ApplySafeArea()
 	{
-		int baseVal = (int)uiGameservide.bottomAnchor.absolute;
+		int baseVal = uiGameservide.bottomAnchor.absolute;
 		float offset = Screen.safeArea.min.y;
 
 		if(!Mathf.Approximately (offset, 0f))

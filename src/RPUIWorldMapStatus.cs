@@ -200,9 +200,9 @@ public class RPUIWorldMapStatus : RPUIBase<RPUIWorldMapStatus>
 		}
 		else if( 3 > m_nHeart )
 		{
-			int nElapsedTime = 1200 - (int)(GSingletonMono<RPUserManager>.Inst.tsCharge).TotalSeconds;
-			int nMin = nElapsedTime / 60;
-			int nSec = nElapsedTime % 60;
+			int nRemainTime = 1200 - (int)(GSingletonMono<RPUserManager>.Inst.tsCharge).TotalSeconds;
+			int nMin = nRemainTime / 60;
+			int nSec = nRemainTime % 60;
 
 			uiLabelChargeTime.text = "[b]" + string.Format("{0:D2}:{1:D2}", nMin, nSec) + "[/b]";
 		}

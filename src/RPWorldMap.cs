@@ -69,7 +69,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 
 	public static int g_starCount = 0;
 	public static bool g_autoPopup = false;
-	public static bool g_nPrincessClear = false;
+	public static bool g_IsPrincessClear = false;
 	private int g_nPrincessMapID = -1;
 	private GameObject m_goDaily;
 
@@ -162,11 +162,11 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 		goScrollGrid = GameObject.Find("UI Root/Panel (Worldmap)/WorldMap " + (int)WorldNumber + "/Background (Grid)");
 		goLock = GameObject.Find("UI Root/Panel (Worldmap)/WorldMap " + (int)WorldNumber + "/Stage Lock");
 		
-		Transform goAllLv = goLevel.transform;
-		int nChild = goAllLv.childCount;
+		Transform tmAllLv = goLevel.transform;
+		int nChild = tmAllLv.childCount;
 		for (int i = 0; i < nChild; ++i )
 		{
-			_SearchLevel(goAllLv.GetChild(i));
+			_SearchLevel(tmAllLv.GetChild(i));
 		}
 
 		//보스 마크 붙이는곳
@@ -372,7 +372,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 			UpdateFacebook();
 		}
 
-		Collider2D[] listAll = (Collider2D[])GameObject.FindObjectsOfType<Collider2D>();
+		Collider2D[] listAll = GameObject.FindObjectsOfType<Collider2D>();
 		for(int i = 0; i < listAll.Length; ++i)
 		{
 			if (listAll[i].enabled)
@@ -430,7 +430,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 						if(null != m_listMapUI[stMap.nIndex].uiLock)
 						{
 							m_listMapUI[stMap.nIndex].uiLock.Start();
-							if (0 == (int)m_listMapUI[stMap.nIndex].uiLock.state) // 최초 1회만 보여줌
+							if (RPUIWorldMapLock.E_STATE.Lock == m_listMapUI[stMap.nIndex].uiLock.state) // 최초 1회만 보여줌
 							{
 								GSingletonMono<GSoundManager>.Inst.AddRnd(GSingletonMono<RPVoiceList>.Inst.doorKeeperWhat);
 								m_listMapUI[stMap.nIndex].uiLock.Talkbox.SetActive(true); // 말풍선 보여줌
@@ -439,10 +439,10 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 					}
 					else
 					{
-						int num = GSingleton<RPQuestManager>.Inst.UpdateAccept();
-						if (0 < num)
+						int nNewQuestCount = GSingleton<RPQuestManager>.Inst.UpdateAccept();
+						if (0 < nNewQuestCount)
 						{
-							GSingletonMono<RPUserManager>.Inst.newQuestCount += num;
+							GSingletonMono<RPUserManager>.Inst.newQuestCount += nNewQuestCount;
 							GSingletonMono<RPPlayerPrefs>.Inst.SaveNewQuestCount();
 
 							RPUIPopupNewQuest.Create();
@@ -730,7 +730,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 			Transform tmLevel = goLevel.transform;
 			RPUIWorldMapLevel uiLevel = goLevel.GetComponent<RPUIWorldMapLevel>();
 
-			bool IsEndStage = (0 == i && 0 < m_listMapUI.Count);
+			bool IsNextLock = (0 == i && 0 < m_listMapUI.Count);
 
 			tmLevel.parent = tmPoint;
 			tmLevel.localPosition = Vector3.zero;
@@ -747,14 +747,14 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 			S_UI stUI;
 			stUI.nMapID = nMapID;
 			stUI.uiLevel = uiLevel;
-			stUI.uiLock = (IsEndStage ? goLock.transform.Find("Lock-" + (GValueParse.IntParse(tmRoot.name.Split('-')[1]) - 1).ToString()).GetComponent<RPUIWorldMapLock>() : null);
+			stUI.uiLock = (IsNextLock ? goLock.transform.Find("Lock-" + (GValueParse.IntParse(tmRoot.name.Split('-')[1]) - 1).ToString()).GetComponent<RPUIWorldMapLock>() : null);
 			m_listMapUI.Add(stUI);
 
 			if ((int)WorldNumber > 1)
 			{
-				int IsRealMapID = m_listMapUI.Count + RPConfig.WORLD_MAX_NUM[((int)WorldNumber - 2)];
-				g_hashC2SMapID[nMapID] = IsRealMapID;
-				g_hashS2CMapID[IsRealMapID] = nMapID;
+				int nRealMapID = m_listMapUI.Count + RPConfig.WORLD_MAX_NUM[((int)WorldNumber - 2)];
+				g_hashC2SMapID[nMapID] = nRealMapID;
+				g_hashS2CMapID[nRealMapID] = nMapID;
 			}
 			else
 			{
@@ -875,7 +875,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 				{
 					stMap.IsEndStage = true;
 				}
-				stMap.IsNextLock = IsEndStage;
+				stMap.IsNextLock = IsNextLock;
 
 				g_hashMap.Add(nMapID, stMap);
 			}
@@ -1144,7 +1144,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 			SetNaviPos(tmTarget, m_uiWorldMapNavi);
 
 			//자동 팝업이면 수동으로 Start In
-			if (g_autoPopup && false == g_nPrincessClear)
+			if (g_autoPopup && false == g_IsPrincessClear)
 			{
 				yield return new WaitForSeconds(0.1f);
 				isEnableScroll = true;
@@ -1183,7 +1183,7 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 				tmNavi.localScale = Vector3.one;
 			}
 
-			g_nPrincessClear = true;
+			g_IsPrincessClear = true;
 			S_Map stMapBegin = null;
 			S_Map stMapEnd = null;
 			if (g_hashMap.TryGetValue(g_nPrincessMapID, out stMapBegin)
@@ -1230,10 +1230,10 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 							m_goNaviPrincess.SetActive(false);
 							GSingletonMono<GSoundManager>.Inst.Add(TeleportSound);
 							Teleportation = Instantiate(Resources.Load(NaviTeleport)) as GameObject;
-							Transform aoi = Teleportation.transform;
-							aoi.parent = m_goNaviPrincess.transform.parent;
-							aoi.position = m_goNaviPrincess.transform.position;
-							aoi.localScale = Vector3.one;
+							Transform tmTeleport = Teleportation.transform;
+							tmTeleport.parent = m_goNaviPrincess.transform.parent;
+							tmTeleport.position = m_goNaviPrincess.transform.position;
+							tmTeleport.localScale = Vector3.one;
 
 							TravelTime = 0;
 							Teleportation = null;
@@ -1257,13 +1257,13 @@ public class RPWorldMap : RPUIBase<RPWorldMap>
 					m_listMapUI[i].uiLevel.active = RPUIWorldMapLevel.E_ACTIVE.DeActive;
 					yield return new WaitForSeconds(0.1f);
 				}
-				if(g_autoPopup && g_nPrincessClear)
+				if(g_autoPopup && g_IsPrincessClear)
 				{
 					yield return new WaitForSeconds(0.1f);
 					isEnableScroll = true;
 					UIWorldMapLevel.OnClickStart();
 					g_autoPopup = false;
-					g_nPrincessClear = false;
+					g_IsPrincessClear = false;
 				}
 				GSingletonMono<GAdmobManager>.Inst.ShowInterstitial(AdsCallback);
 				RewardDelay = false;
