@@ -95,9 +95,9 @@ public class GCryptPlayerPrefs
         string op = GCrypt.AES_decrypt(value, key);
         if (!string.IsNullOrEmpty(op))
         {
-            float nValue = 0;
-            if (float.TryParse(op, out nValue))
-                return nValue;
+            float fValue = 0;
+            if (float.TryParse(op, out fValue))
+                return fValue;
 
             return _defaultValue;
         }

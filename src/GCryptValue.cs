@@ -54,7 +54,7 @@ public class GCryptValueBool : GICryptValue<bool>
         byte[] bytes = System.BitConverter.GetBytes(value);
 
         _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
+        m_byKey = (byte)UnityEngine.Random.Range(1, 255);
         _SetXOR();
     }
 }
@@ -82,7 +82,7 @@ public class GCryptValueBits<T> : GICryptValue<T>
         byte[] bytes = m_funcGetBytes(value);
 
         _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
+        m_byKey = (byte)UnityEngine.Random.Range(1, 255);
         _SetXOR();
     }
 }
@@ -145,7 +145,7 @@ public class GCryptValueString : GICryptValue<string>
         byte[] bytes = (null == value) ? null : System.Text.Encoding.UTF8.GetBytes(value);
 
         _SetValue(bytes);
-        m_szKey = (byte)UnityEngine.Random.Range(1, 255);
+        m_byKey = (byte)UnityEngine.Random.Range(1, 255);
         _SetXOR();
     }
 }

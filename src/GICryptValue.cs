@@ -1,6 +1,6 @@
 public abstract class GICryptValue<T>
 {
-    protected byte m_szKey;
+    protected byte m_byKey;
 
     private byte[] m_bytes;
 
@@ -17,7 +17,7 @@ public abstract class GICryptValue<T>
         if (null != m_bytes)
         {
             for (int i = 0; i < m_bytes.Length; ++i)
-                m_bytes[i] ^= m_szKey;
+                m_bytes[i] ^= m_byKey;
         }
 
         return m_bytes;

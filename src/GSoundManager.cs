@@ -149,18 +149,18 @@ public class GSoundManager : GSingletonMono<GSoundManager> {
 	}
 
 	private IEnumerator VolumeDown() {
-		GSound[] audioSource = this.gameObject.GetComponentsInChildren<GSound>();
+		GSound[] arraySound = this.gameObject.GetComponentsInChildren<GSound>();
 
-		for (int i = 0; i < audioSource.Length; i++) {
-			if (audioSource[i].gameObject.activeSelf && null == audioSource[i].id) {
-				audioSource[i].state = GSound.E_STATE.VolumeControl;
+		for (int i = 0; i < arraySound.Length; i++) {
+			if (arraySound[i].gameObject.activeSelf && null == arraySound[i].id) {
+				arraySound[i].state = GSound.E_STATE.VolumeControl;
 
-				while (0 < audioSource[i].audioSource.volume) {
-					audioSource[i].audioSource.volume -= 0.01f;
+				while (0 < arraySound[i].audioSource.volume) {
+					arraySound[i].audioSource.volume -= 0.01f;
 					yield return null;
 				}
 
-				Remove(audioSource[i]);
+				Remove(arraySound[i]);
 			}
 		}
 		m_volumeDowned = true;

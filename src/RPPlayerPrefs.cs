@@ -29,14 +29,14 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 	public void Load()
 	{
 		GSingletonMono<RPUserManager>.Inst.gold                  = GCryptPlayerPrefs.GetInt("gold"                 , 30                                                                   );
-		GSingletonMono<RPUserManager>.Inst.heartLoad             = GCryptPlayerPrefs.GetInt("heart"                , 3                                                                    ); // Loaded
+		GSingletonMono<RPUserManager>.Inst.heartLoad             = GCryptPlayerPrefs.GetInt("heart"                , 3                                                                    );
 		GSingletonMono<RPUserManager>.Inst.Star                  = GCryptPlayerPrefs.GetInt("Star"                 , 0                                                                    );
 		GSingletonMono<RPUserManager>.Inst.SetScoreData(GCryptPlayerPrefs.GetString("score", string.Empty));
 		GSingletonMono<RPUserManager>.Inst.SetFriendScoreData(GCryptPlayerPrefs.GetString("friends_score", string.Empty));
 		GSingletonMono<RPUserManager>.Inst.nStageIDNow           = GCryptPlayerPrefs.GetInt("stageIdNow"           , -1                                                                   );
 		GSingletonMono<RPUserManager>.Inst.nStageIDNext          = GCryptPlayerPrefs.GetInt("stageIdNext"          , -1                                                                   );
-		GSingletonMono<RPUserManager>.Inst.PlayerFootCount       = GCryptPlayerPrefs.GetInt("footstepCount"        , RPConfig.PLAYER_FOOT_COUNT                                           ); // Loaded
-		GSingletonMono<RPUserManager>.Inst.isFirstUpgrade        = GCryptPlayerPrefs.GetBool("isFirstUpgrade"      , true                                                                 ); // Loaded
+		GSingletonMono<RPUserManager>.Inst.PlayerFootCount       = GCryptPlayerPrefs.GetInt("footstepCount"        , RPConfig.PLAYER_FOOT_COUNT                                           );
+		GSingletonMono<RPUserManager>.Inst.isFirstUpgrade        = GCryptPlayerPrefs.GetBool("isFirstUpgrade"      , true                                                                 );
 		GSingletonMono<RPUserManager>.Inst.LastPrincess          = GCryptPlayerPrefs.GetBool("LastPrincessMap"     , RPConfig.PRINCESS_LAST_MAP_CLEAR                                     );
 		GSingletonMono<RPUserManager>.Inst.LastMerchant          = GCryptPlayerPrefs.GetBool("LastMerchantMap"     , RPConfig.MERCHANT_LAST_MAP_CLEAR                                     );
 		GSingletonMono<RPUserManager>.Inst.BossMap               = GCryptPlayerPrefs.GetBool("BossMap"             , RPConfig.BOSS_MAP_CLEAR_CHECK                                        );
@@ -46,7 +46,7 @@ public class RPPlayerPrefs : GSingletonMono<RPPlayerPrefs>
 
 		for (int i = 0; i < (int)RPCSVItem.E_ITEM.Total; ++i)
 		{
-			GSingletonMono<RPUserManager>.Inst.UpdateItem((RPCSVItem.E_ITEM)i, GCryptPlayerPrefs.GetInt($"item_{(int)i}", 0), false);
+			GSingletonMono<RPUserManager>.Inst.UpdateItem((RPCSVItem.E_ITEM)i, GCryptPlayerPrefs.GetInt($"item_{i}", 0), false);
 		}
 
 		for (int i = 0; i < 14; ++i)

@@ -121,11 +121,11 @@ public class RPUserManager : GSingletonMono<RPUserManager>
 
 	//___________________________________________________
 	GCryptValue<string>[] KnightGuide = new GCryptValue<string>[6];
-    public void SetKnightGuideHide(int nSel, string nType)
+    public void SetKnightGuideHide(int nSel, string strKey)
     {
         if (KnightGuide[nSel] == null)
             KnightGuide[nSel] = new GCryptValue<string>();
-        KnightGuide[nSel].value = nType;
+        KnightGuide[nSel].value = strKey;
     }
 
     public string GetKnightGuideHide(int nSel)
@@ -613,7 +613,7 @@ public class RPUserManager : GSingletonMono<RPUserManager>
 		Dictionary<int, S_Friend> scores					= null;
 		if(!m_hashFriendScore.TryGetValue(id, out scores))
 		{
-			scores		= new Dictionary<int, S_Friend>() as Dictionary<int, S_Friend>;
+			scores		= new Dictionary<int, S_Friend>();
 
 			m_hashFriendScore.Add(id, scores);
 
@@ -739,7 +739,7 @@ public class RPUserManager : GSingletonMono<RPUserManager>
 	}
 
 	GCryptValue<int>[]	m_cvHaveItem	= new GCryptValue<int>[5];
-	GCryptValue<bool>[]	m_isRelease		= new GCryptValue<bool>[14];
+	GCryptValue<bool>[]	m_isLock		= new GCryptValue<bool>[14];
 
 	// ClearScore
 	static public int GetMapID(int nStageID, bool IsReward)
@@ -766,19 +766,19 @@ public class RPUserManager : GSingletonMono<RPUserManager>
 
 	public void SetLockStage(int nLock, bool isLock)
 	{
-		if(m_isRelease[nLock] == null)
-			m_isRelease[nLock]	= new GCryptValue<bool>();
+		if(m_isLock[nLock] == null)
+			m_isLock[nLock]	= new GCryptValue<bool>();
 
-		m_isRelease[nLock].value	= isLock;
+		m_isLock[nLock].value	= isLock;
 
 	}
 
-	public bool GetIsLockStage(int nLcok)
+	public bool GetIsLockStage(int nLock)
 	{
-		if(m_isRelease[nLcok] == null)
-			m_isRelease[nLcok]	= new GCryptValue<bool>();
+		if(m_isLock[nLock] == null)
+			m_isLock[nLock]	= new GCryptValue<bool>();
 
-		return m_isRelease[nLcok].value;
+		return m_isLock[nLock].value;
 
 	}
 
