@@ -40,25 +40,6 @@ public class GCryptValue<T>
     }
 }
 
-public class GCryptValueBool : GICryptValue<bool>
-{
-    public override bool get()
-    {
-        bool val = System.BitConverter.ToBoolean(_SetXOR(), 0);
-        set(val);
-        return val;
-    }
-
-    public override void set(bool value)
-    {
-        byte[] bytes = System.BitConverter.GetBytes(value);
-
-        _SetValue(bytes);
-        m_byKey = (byte)UnityEngine.Random.Range(1, 255);
-        _SetXOR();
-    }
-}
-
 public class GCryptValueBits<T> : GICryptValue<T>
 {
     private System.Func<T, byte[]> m_funcGetBytes;
@@ -85,6 +66,11 @@ public class GCryptValueBits<T> : GICryptValue<T>
         m_byKey = (byte)UnityEngine.Random.Range(1, 255);
         _SetXOR();
     }
+}
+
+public class GCryptValueBool : GCryptValueBits<bool>
+{
+    public GCryptValueBool() : base(System.BitConverter.GetBytes, System.BitConverter.ToBoolean) { }
 }
 
 public class GCryptValueInt16 : GCryptValueBits<short>
